@@ -1,0 +1,176 @@
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
+using MiniJi.Common;
+using MiniJi.Common.AsynDataObservable;
+using MiniJi.Common.MessengerMode;
+using MiniJi.DataBase.DBContext;
+using MiniJi.Models;
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using MiniJi.DataBase;
+using System.Threading;
+namespace MiniJi.DAL
+{
+    public class MainPageDAL : DataBaseOperater
+    {
+        public const string GetAmountByDateString = "GetAmountByDate";
+        public const string GetBudgetAmountString = "GetBudgetAmount";
+        public const string GetBannerAmountString = "GetBannerAmount";
+        public void GetBannerAmount(FlagsDateType type)
+        {
+            GetAmountByDate(type);
+        }
+
+        public void GetAmountByDate(FlagsDateType type)
+        {
+            Thread thread = new Thread((e) =>
+                {
+                    var reuslt = ReadFromDataBase<FlagsDateType, MainPageModel>(GetAmountByDateString, GetAmountFromDB, type);
+                });
+            thread.Start();
+        }
+        private MainPageModel GetAmountFromDB(FlagsDateType type)
+        {
+
+                MainPageModel model = new MainPageModel();
+                using (var db = new DBContext())
+                {
+                     DateTime dtstart = DateTime.Now, dtend = DateTime.Now;
+                    switch (type)
+                    {
+                        case FlagsDateType.Day:
+                            dtstart = dtend = DateTime.Now.Date;
+                            break;
+                        case FlagsDateType.Week:
+                            dtstart = WeekStart(DateTime.Now);
+                            dtend = WeekEnd(dtstart);
+                            break;
+                        case FlagsDateType.Month:
+                            dtstart = MonthStart(DateTime.Now);
+                            dtend = MonthEnd(dtstart);
+                            break;
+                        case FlagsDateType.Year:
+                            break;
+                    }
+                    var m = from finalcia in db.FinanceAccountingModels
+                            join category in db.CategoryModels on
+                            finalcia.CategoryID equals category.Id
+                            where 
+                            category.Type==1&&
+                            finalcia.CreateTime >=dtstart &&
+                            finalcia.CreateTime < dtend.AddDays(1)
+                            select finalcia.Amount;
+                    if (m.Count() > 0)
+                    {
+                        model.IncomeAmount = m.Sum();
+                    }
+                    else
+                    {
+                        model.IncomeAmount = 0;
+                    }
+                    var n = from finalcia in db.FinanceAccountingModels
+                            join category in db.CategoryModels on
+                            finalcia.CategoryID equals category.Id
+                            where 
+                            category.Type==2&&
+                            finalcia.CreateTime >=dtstart &&
+                            finalcia.CreateTime < dtend.AddDays(1)
+                            select finalcia.Amount;
+                    if (n.Count() > 0)
+                    {
+                        model.OutcomeAmount = n.Sum();
+                    }
+                    else
+                    {
+                        model.OutcomeAmount = 0;
+                    }
+                }
+                model.DateType = type;
+                return model;
+        }
+        public void GetBudgetAmount(FlagsDateType type)
+        {
+            Thread thread = new Thread((e) =>
+            {
+                var reuslt = ReadFromDataBase<FlagsDateType, decimal>(GetBudgetAmountString, GetBudgetAmountFromDB, type);
+            });
+            thread.Start();
+        }
+        private decimal GetBudgetAmountFromDB(FlagsDateType type)
+        {
+            decimal amount = 0;
+                DateTime dtstart = DateTime.Now, dtend = DateTime.Now;
+                switch (type)
+                {
+                    case FlagsDateType.Day:
+                        dtstart = dtend = DateTime.Now.Date;
+                        break;
+                    case FlagsDateType.Week:
+                        dtstart = WeekStart(DateTime.Now);
+                        dtend = WeekEnd(dtstart);
+                        break;
+                    case FlagsDateType.Month:
+                        dtstart = MonthStart(DateTime.Now);
+                        dtend = MonthEnd(dtstart);
+                        break;
+                    case FlagsDateType.Year:
+                        break;
+                }
+                using (var db = new DBContext())
+                {
+                    var m = from bg in db.CategoryModels
+                            where
+                            (Int32.Parse(dtstart.ToString("yyyyMM")) <= (bg.BudgetTime)
+                            && Int32.Parse(dtend.ToString("yyyyMM")) >= (bg.BudgetTime)&&bg.Classification==1)
+                            select bg.BudgetAmount;
+                    if (m.Count() > 0)
+                    {
+                        amount = m.Sum();
+                    }
+                    else
+                    {
+                        amount = 0;
+                    }
+                }
+            return amount;
+        }
+        public DateTime WeekStart(
+        DateTime dt
+        )
+        {
+            int weeknow = Convert.ToInt32(dt.DayOfWeek.ToString("d"));//指示 DateTime当前是星期几0-6
+            if (weeknow == 0)
+            {
+                weeknow = 7;
+            }
+            dt = dt.AddDays(1 - weeknow);
+
+            return dt.Date;
+        }
+        public DateTime WeekEnd(
+            DateTime startWeek
+            )
+        {
+            startWeek = startWeek.AddDays(6);
+            return startWeek.Date;
+        }
+        public DateTime MonthStart(
+        DateTime dt
+        )
+        {
+            dt = dt.AddDays(1 - dt.Day).Date;
+            return dt.Date;
+        }
+        public DateTime MonthEnd(
+            DateTime startMonth
+            )
+        {
+            DateTime dt = startMonth.AddMonths(1).AddDays(-1);
+            return dt.Date;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Microsoft.Phone.Controls;
+using GalaSoft.MvvmLight.Messaging;
+
+namespace MiniJi.Views.NewRecordView
+{
+    public partial class SelectAccountView : PhoneApplicationPage
+    {
+        public SelectAccountView()
+        {
+            InitializeComponent();
+            Messenger.Default.Register<bool>(this, "IsAccountSelectionCompleted", (IsGoback) =>
+            {
+                if (IsGoback)
+                    CategorySelected();
+            });
+        }
+
+
+
+        public void CategorySelected()
+        {
+            if (NavigationService.CanGoBack)
+                NavigationService.GoBack();
+        }
+    }
+}

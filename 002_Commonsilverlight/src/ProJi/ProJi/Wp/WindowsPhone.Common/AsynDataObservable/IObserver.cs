@@ -1,0 +1,9 @@
+using System;
+
+namespace MiniJi.Common.AsynDataObservable
+{
+    public interface IObserver
+    {
+        void Notify(string callbackType, object result);
+    }
+}
