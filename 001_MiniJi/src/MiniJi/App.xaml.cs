@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using MiniJi.DataBase.DBContext;

@@ -9,7 +9,6 @@ using System.Windows.Navigation;
 using GalaSoft.MvvmLight.Messaging;
 using MiniJi.Common;
 using MiniJi.Common.UILib;
-using MiniJi.Common.LibExpand;
 
 namespace MiniJi
 {

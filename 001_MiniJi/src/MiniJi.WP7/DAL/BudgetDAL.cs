@@ -7,8 +7,6 @@ using MiniJi.DataBase.DBContext;
 using MiniJi.DataBase;
 using System.Threading;
 using MiniJi.Models.BudgetModel;
-using MiniJi.Common.Convert;
-using MiniJi.Common.DateTimeHelp;
 
 namespace MiniJi.DAL
 {

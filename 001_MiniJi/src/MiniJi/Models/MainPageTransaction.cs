@@ -1,4 +1,3 @@
-using MiniJi.DataEntity;
 
 namespace MiniJi.Models
 {

@@ -9,7 +9,6 @@ using System.Windows;
 using System;
 
 using Microsoft.Phone.Controls;
-using GalaSoft.MvvmLight.Ioc;
 
 using Microsoft.Phone.Shell;
 

@@ -10,16 +10,10 @@ using MiniJi.DataBase;
 using System.Windows.Input;
 using Microsoft.Phone.Shell;
 using MiniJi.Common.AsynDataObservable;
-using MiniJi.DataBase.MyEnums;
-using MiniJi.Common.MiniJiException;
 using System.Resources;
-using System.Windows.Resources;
-using MiniJi.DataBase.MyDataBase;
 using MiniJi.Resources.Localization;
 using System.Windows;
-using MiniJi.Common.Validate;
 using System.Text.RegularExpressions;
-using MiniJi.Common.Utility;
 using System.Windows.Threading;
 using MiniJi.Models.BudgetModel;
 

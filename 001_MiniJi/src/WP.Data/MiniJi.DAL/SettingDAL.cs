@@ -185,6 +185,36 @@ namespace MiniJi.DAL
         }
 
         /// <summary>
+        /// 立即更新分类
+        /// </summary>
+        /// <param name="items"></param>
+        public void UpdateCategory(IList<CategorySettingModel> items)
+        {
+            using (var dbCtx = new DBContext())
+            {
+                foreach (var item in items)
+                {
+                    var deleter = (from p in dbCtx.CategoryModels
+                                   where p.Id == item.Id
+                                   select p).FirstOrDefault();
+
+                    deleter.Name = item.CateName;
+                    deleter.Type = item.Type;
+                    deleter.ParentCategoryID = item.ParentCategoryID;
+                    deleter.Classification = item.Classification;
+                    deleter.ImageUrl = item.ImageUrl;
+                    deleter.BudgetAmount = item.BudgetAmount;
+                    deleter.BudgetTime = item.BudgetTime;
+                    deleter.Desc = item.Desc;
+                    deleter.IsDefault = item.IsDefault;
+                    deleter.CreateTime = DateTime.Now;
+                }
+
+                dbCtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
         /// 异步删除分类
         /// </summary>
         /// <param name="item"></param>
@@ -225,6 +255,27 @@ namespace MiniJi.DAL
                                select p).FirstOrDefault();
 
                 dbCtx.CategoryModels.DeleteOnSubmit(deleter);
+                dbCtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
+        /// 立即删除分类
+        /// </summary>
+        /// <param name="items"></param>
+        public void DelCategory(IList<CategorySettingModel> items)
+        {
+            using (var dbCtx = new DBContext())
+            {
+                foreach (var item in items)
+                {
+                    var deleter = (from p in dbCtx.CategoryModels
+                                   where p.Id == item.Id
+                                   select p).FirstOrDefault();
+
+                    dbCtx.CategoryModels.DeleteOnSubmit(deleter);
+                }
+
                 dbCtx.SubmitChanges();
             }
         }
@@ -518,6 +569,31 @@ namespace MiniJi.DAL
         }
 
         /// <summary>
+        /// 立即更新账户
+        /// </summary>
+        /// <param name="items"></param>
+        public void UpdateAccount(IList<AccountSettingModel> items)
+        {
+            using (var dbCtx = new DBContext())
+            {
+                foreach (var item in items)
+                {
+                    var deleter = (from p in dbCtx.AccountModels
+                                   where p.Id == item.Id
+                                   select p).FirstOrDefault();
+
+                    deleter.Name = item.Name;
+                    deleter.AccountBalance = item.AccountBalance;
+                    deleter.Desc = item.Desc;
+                    deleter.IsDefault = item.IsDefault;
+                    deleter.CreateTime = DateTime.Now;
+                }
+
+                dbCtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
         /// 异步删除账户
         /// </summary>
         /// <param name="item"></param>
@@ -558,6 +634,27 @@ namespace MiniJi.DAL
                                select p).FirstOrDefault();
 
                 dbCtx.AccountModels.DeleteOnSubmit(deleter);
+                dbCtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
+        /// 立即删除账户
+        /// </summary>
+        /// <param name="items"></param>
+        public void DelAccount(IList<AccountSettingModel> items)
+        {
+            using (var dbCtx = new DBContext())
+            {
+                foreach (var item in items)
+                {
+                    var deleter = (from p in dbCtx.AccountModels
+                                   where p.Id == item.Id
+                                   select p).FirstOrDefault();
+
+                    dbCtx.AccountModels.DeleteOnSubmit(deleter);
+                }
+
                 dbCtx.SubmitChanges();
             }
         }

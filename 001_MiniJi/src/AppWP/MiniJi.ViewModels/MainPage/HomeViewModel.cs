@@ -16,6 +16,7 @@ namespace MiniJi.ViewModels
         #region Members
         //页面VM
         private const string AddNewRecordViewXamlPath = "/Views/NewRecordView/AddNewRecordView.xaml";
+        private const string TurnoverXamlPath = "/Views/TurnoverView/TurnoverView.xaml";
 
         decimal _ThisMonthExpend;
 
@@ -334,6 +335,7 @@ namespace MiniJi.ViewModels
                 case RunningAccountTypeByTime.MONTH:
                     break;
             }
+            NavigationTo(TurnoverXamlPath);
         }
         #endregion
 

@@ -2,15 +2,12 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using MiniJi.Common;
 using MiniJi.Common.AsynDataObservable;
-using MiniJi.Common.MessengerMode;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using MiniJi.DataBase;
 using System.Threading;
 namespace MiniJi.DAL
@@ -29,7 +26,7 @@ namespace MiniJi.DAL
         {
             Thread thread = new Thread((e) =>
                 {
-                    var reuslt = ReadFromDataBase<FlagsDateType, MainPageModel>(GetAmountByDateString, GetAmountFromDB, type);
+                    ReadFromDataBase<FlagsDateType, MainPageModel>(GetAmountByDateString, GetAmountFromDB, type);
                 });
             thread.Start();
         }
@@ -96,7 +93,7 @@ namespace MiniJi.DAL
         {
             Thread thread = new Thread((e) =>
             {
-                var reuslt = ReadFromDataBase<FlagsDateType, decimal>(GetBudgetAmountString, GetBudgetAmountFromDB, type);
+                ReadFromDataBase<FlagsDateType, decimal>(GetBudgetAmountString, GetBudgetAmountFromDB, type);
             });
             thread.Start();
         }

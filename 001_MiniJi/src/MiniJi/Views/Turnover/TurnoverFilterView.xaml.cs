@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using MiniJi.ViewModels;
-using MiniJi.Common.Event;
 using MiniJi.Resources.Localization;
 
 namespace MiniJi.Views.Turnover

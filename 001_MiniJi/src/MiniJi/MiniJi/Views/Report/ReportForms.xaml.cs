@@ -6,7 +6,6 @@ using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using MiniJi.Resources.Localization;
 using MiniJi.ViewModels;
-using MiniJi.General.Helpers;
 using MiniJi.Models;
 
 namespace MiniJi.Views.Report

@@ -8,8 +8,6 @@ using Microsoft.Phone.Shell;
 using MiniJi.Common;
 using GalaSoft.MvvmLight.Messaging;
 using MiniJi.ViewModels;
-using MiniJi.ViewModels.ReportsVM;
-using MiniJi.Common.LocalDataBase;
 using MiniJi.Models;
 
 namespace MiniJi.Views.Report
