@@ -92,8 +92,8 @@ namespace System.Data.Linq
         {
             if (value == null || value is DBNull)
                 return t.IsValueType ? Activator.CreateInstance(t) : null;
-            if (t == typeof(decimal))
-                return decimal.Parse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
+            if (t == typeof(decimal)) // a decimal column is DECIMAL(29,4): its values come back with four decimals
+                return decimal.Round(decimal.Parse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture), 4) + 0.0000m;
             if (t == typeof(DateTime))
                 return DateTime.Parse((string)value, CultureInfo.InvariantCulture);
             if (t == typeof(bool))

@@ -42,6 +42,7 @@ namespace MiniJi.Tests
             new BudgetNewDAL().UpdateBudgetTotal(300m);
 
             var home = AppHost.Locator.HomeVM;
+            home.homePageProperty.sBudgetMoney = null;
             home.LoadedPage.Execute(null);
             AppHost.WaitFor(() => home.homePageProperty.sBudgetMoney != null, "the budget left");
 
