@@ -19,7 +19,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByCategoryPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, false, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 
 		/// <summary>
@@ -27,7 +27,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByCategoryIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, false, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 		#endregion
 
@@ -37,7 +37,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportBySecondCategoryPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, false, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 
 		/// <summary>
@@ -45,7 +45,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportBySecondCategoryIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, false, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 		#endregion
 
@@ -55,7 +55,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReporyByAccountExpenditureFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, false, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
+			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByAccountIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, false, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
+			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
 		}
 		#endregion
 
@@ -73,7 +73,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, true, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
+			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, true, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
+			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
 		}
 		#endregion
 
@@ -91,10 +91,9 @@ namespace MiniJi.DAL
 		/// </summary>
 		/// <param name="setting">配置：时间段、一级类别、账户、关键词</param>
 		/// <param name="type">1-收入，2-支出</param>
-		/// <param name="byTime">条目按时间先后排列，否则按金额从大到小</param>
 		/// <param name="lineOf">账目所属的报表条目（CategoryId 为分组键）</param>
 		/// <returns></returns>
-		private ObservableCollection<ReportingModel> GetReportFromDB(ReportingSettingModel setting, int type, bool byTime, Func<ReportingModel, ReportingModel> lineOf)
+		private ObservableCollection<ReportingModel> GetReportFromDB(ReportingSettingModel setting, int type, Func<ReportingModel, ReportingModel> lineOf)
 		{
 			ObservableCollection<ReportingModel> all = new ObservableCollection<ReportingModel>();
 			try
@@ -138,7 +137,8 @@ namespace MiniJi.DAL
 						line.Children = g.ToList();
 						lines.Add(line);
 					}
-					all = new ObservableCollection<ReportingModel>(byTime ? lines.OrderBy(l => l.CategoryId) : lines.OrderByDescending(l => l.Amount));
+					//条目按分组键排列（类别、账户按编号，月份按先后）：修改金额后条目位置不变，报表页按 ChosenIndex 重新取条目
+					all = new ObservableCollection<ReportingModel>(lines.OrderBy(l => l.CategoryId));
 					GetProgress(ref all);
 				}
 			}

@@ -48,8 +48,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
             Categories = new ObservableCollection<CategoryMessage>();
             Accounts = new ObservableCollection<AccountMessage>();
             ((IDataBaseOperater)_reportDAL).Register(this);
-            _reportDAL.GetReportSettingCategory();
-            _reportDAL.GetReportSettingAccount();
             ReportType = 1;
             IncomeOrExpenseFlag = 0;
             StartDateTime = new DateTime(DateTime.Now.Year,1,1);
@@ -58,6 +56,8 @@ namespace MiniJi.ViewModels.ReportsViewModel
             PromptVisible = Visibility.Collapsed;
             ListSelectedIndex = -1;
             ChosenIndex = ListSelectedIndex;
+            _reportDAL.GetReportSettingCategory();
+            _reportDAL.GetReportSettingAccount();
         }
 
         #endregion
