@@ -14,18 +14,14 @@ using Microsoft.Data.Sqlite;
 
 namespace System.Data.Linq.Mapping
 {
-    public enum AutoSync { Default, Always, Never, OnInsert, OnUpdate }
+    public enum AutoSync { Default, OnInsert }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class TableAttribute : Attribute
-    {
-        public string Name { get; set; }
-    }
+    public sealed class TableAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Property)]
     public sealed class ColumnAttribute : Attribute
     {
-        public string Name { get; set; }
         public bool IsPrimaryKey { get; set; }
         public bool IsDbGenerated { get; set; }
         public string DbType { get; set; }
@@ -57,7 +53,7 @@ namespace System.Data.Linq
             {
                 if (_cache.TryGetValue(type, out TableMapping m))
                     return m;
-                m = new TableMapping { Name = type.GetCustomAttribute<TableAttribute>()?.Name ?? type.Name };
+                m = new TableMapping { Name = type.Name };
                 m.Columns = type.GetProperties().Where(p => p.GetCustomAttribute<ColumnAttribute>() != null).ToArray();
                 m.Key = m.Columns.FirstOrDefault(p => p.GetCustomAttribute<ColumnAttribute>().IsPrimaryKey);
                 m.KeyGenerated = m.Key != null && m.Key.GetCustomAttribute<ColumnAttribute>().IsDbGenerated;
@@ -65,16 +61,7 @@ namespace System.Data.Linq
             }
         }
 
-        public static string ColumnName(PropertyInfo p) => p.GetCustomAttribute<ColumnAttribute>().Name ?? p.Name;
-
-        public static string SqlType(Type t)
-        {
-            if (t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(short) || t == typeof(byte))
-                return "INTEGER";
-            if (t == typeof(double) || t == typeof(float))
-                return "REAL";
-            return "TEXT";
-        }
+        public static string SqlType(Type t) => t == typeof(int) || t == typeof(bool) ? "INTEGER" : "TEXT";
 
         public static object ToDb(object value)
         {
@@ -154,8 +141,8 @@ namespace System.Data.Linq
                 {
                     TableMapping m = TableMapping.Of(table.ElementType);
                     var cols = m.Columns.Select(p => p == m.Key && m.KeyGenerated
-                        ? $"\"{TableMapping.ColumnName(p)}\" INTEGER PRIMARY KEY AUTOINCREMENT"
-                        : $"\"{TableMapping.ColumnName(p)}\" {TableMapping.SqlType(p.PropertyType)}" + (p == m.Key ? " PRIMARY KEY" : ""));
+                        ? $"\"{p.Name}\" INTEGER PRIMARY KEY AUTOINCREMENT"
+                        : $"\"{p.Name}\" {TableMapping.SqlType(p.PropertyType)}" + (p == m.Key ? " PRIMARY KEY" : ""));
                     using (var cmd = conn.CreateCommand())
                     {
                         cmd.CommandText = $"CREATE TABLE \"{m.Name}\" ({string.Join(", ", cols)})";
@@ -179,7 +166,7 @@ namespace System.Data.Linq
             using (var conn = Open())
             using (var cmd = conn.CreateCommand())
             {
-                cmd.CommandText = $"SELECT {string.Join(", ", m.Columns.Select(c => "\"" + TableMapping.ColumnName(c) + "\""))} FROM \"{m.Name}\"";
+                cmd.CommandText = $"SELECT {string.Join(", ", m.Columns.Select(c => "\"" + c.Name + "\""))} FROM \"{m.Name}\"";
                 using (var reader = cmd.ExecuteReader())
                 {
                     while (reader.Read())
@@ -225,7 +212,7 @@ namespace System.Data.Linq
                         using (var cmd = conn.CreateCommand())
                         {
                             cmd.Transaction = tx;
-                            cmd.CommandText = $"INSERT INTO \"{m.Name}\" ({string.Join(", ", cols.Select(c => "\"" + TableMapping.ColumnName(c) + "\""))}) VALUES ({string.Join(", ", cols.Select((c, i) => "$p" + i))})";
+                            cmd.CommandText = $"INSERT INTO \"{m.Name}\" ({string.Join(", ", cols.Select(c => "\"" + c.Name + "\""))}) VALUES ({string.Join(", ", cols.Select((c, i) => "$p" + i))})";
                             for (int i = 0; i < cols.Length; i++)
                                 cmd.Parameters.AddWithValue("$p" + i, TableMapping.ToDb(cols[i].GetValue(entity)));
                             cmd.ExecuteNonQuery();
@@ -253,7 +240,7 @@ namespace System.Data.Linq
                         using (var cmd = conn.CreateCommand())
                         {
                             cmd.Transaction = tx;
-                            cmd.CommandText = $"UPDATE \"{m.Name}\" SET {string.Join(", ", changed.Select(i => "\"" + TableMapping.ColumnName(m.Columns[i]) + "\" = $p" + i))} WHERE \"{TableMapping.ColumnName(m.Key)}\" = $key";
+                            cmd.CommandText = $"UPDATE \"{m.Name}\" SET {string.Join(", ", changed.Select(i => "\"" + m.Columns[i].Name + "\" = $p" + i))} WHERE \"{m.Key.Name}\" = $key";
                             foreach (int i in changed)
                                 cmd.Parameters.AddWithValue("$p" + i, TableMapping.ToDb(now[i]));
                             cmd.Parameters.AddWithValue("$key", TableMapping.ToDb(pair.Key.Item2));
@@ -268,7 +255,7 @@ namespace System.Data.Linq
                         using (var cmd = conn.CreateCommand())
                         {
                             cmd.Transaction = tx;
-                            cmd.CommandText = $"DELETE FROM \"{m.Name}\" WHERE \"{TableMapping.ColumnName(m.Key)}\" = $key";
+                            cmd.CommandText = $"DELETE FROM \"{m.Name}\" WHERE \"{m.Key.Name}\" = $key";
                             cmd.Parameters.AddWithValue("$key", TableMapping.ToDb(key));
                             cmd.ExecuteNonQuery();
                         }
@@ -306,15 +293,7 @@ namespace System.Data.Linq
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public void InsertOnSubmit(T entity) => _context.Insert(entity);
-        public void InsertAllOnSubmit<TSubEntity>(IEnumerable<TSubEntity> entities) where TSubEntity : T
-        {
-            foreach (TSubEntity e in entities) _context.Insert(e);
-        }
         public void DeleteOnSubmit(T entity) => _context.Delete(entity);
-        public void DeleteAllOnSubmit<TSubEntity>(IEnumerable<TSubEntity> entities) where TSubEntity : T
-        {
-            foreach (TSubEntity e in entities.ToList()) _context.Delete(e);
-        }
     }
 
     /// <summary>Runs a query over tables as LINQ to objects, reading each table when the query runs.</summary>

@@ -23,47 +23,33 @@ namespace GalaSoft.MvvmLight.Command
     public class RelayCommand : ICommand
     {
         private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
 
-        public RelayCommand(Action execute, Func<bool> canExecute = null)
+        public RelayCommand(Action execute)
         {
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            _canExecute = canExecute;
+            _execute = execute;
         }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => _canExecute == null || _canExecute();
+        public bool CanExecute(object parameter) => true;
 
-        public void Execute(object parameter)
-        {
-            if (CanExecute(parameter))
-                _execute();
-        }
+        public void Execute(object parameter) => _execute();
     }
 
     public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
-        private readonly Func<T, bool> _canExecute;
 
-        public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        public RelayCommand(Action<T> execute)
         {
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            _canExecute = canExecute;
+            _execute = execute;
         }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => _canExecute == null || _canExecute(Cast(parameter));
+        public bool CanExecute(object parameter) => true;
 
-        public void Execute(object parameter)
-        {
-            if (CanExecute(parameter))
-                _execute(Cast(parameter));
-        }
-
-        private static T Cast(object parameter) => parameter == null ? default(T) : (T)parameter;
+        public void Execute(object parameter) => _execute(parameter == null ? default(T) : (T)parameter);
     }
 }
 

@@ -62,7 +62,7 @@ namespace System.Windows
 {
     public enum Visibility { Visible = 0, Collapsed = 1 }
     public enum MessageBoxButton { OK = 0, OKCancel = 1 }
-    public enum MessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+    public enum MessageBoxResult { OK = 1, Cancel = 2 }
 
     public static class MessageBox
     {
@@ -104,10 +104,9 @@ namespace System.Windows
     public sealed class DependencyProperty
     {
         internal PropertyMetadata Metadata;
-        internal string Name;
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
-            => new DependencyProperty { Name = name, Metadata = typeMetadata };
+            => new DependencyProperty { Metadata = typeMetadata };
     }
 
     public class RoutedEventArgs : EventArgs { }
@@ -131,11 +130,7 @@ namespace System.Windows
         }
     }
 
-    public class ApplicationUnhandledExceptionEventArgs : EventArgs
-    {
-        public Exception ExceptionObject { get; set; }
-        public bool Handled { get; set; }
-    }
+    public class ApplicationUnhandledExceptionEventArgs : EventArgs { }
 
     public class Settings
     {
@@ -223,17 +218,8 @@ namespace System.Windows.Threading
 
 namespace System.Windows.Navigation
 {
-    public class NavigationEventArgs : EventArgs
-    {
-        public NavigationEventArgs(Uri uri) { Uri = uri; }
-        public Uri Uri { get; }
-    }
-
-    public class NavigationFailedEventArgs : EventArgs
-    {
-        public Uri Uri { get; set; }
-        public Exception Exception { get; set; }
-    }
+    public class NavigationEventArgs : EventArgs { }
+    public class NavigationFailedEventArgs : EventArgs { }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
@@ -242,7 +228,7 @@ namespace System.Windows.Navigation
 namespace System.Windows.Input
 {
     public enum Key { None = 0, D0 = 20, D1, D2, D3, D4, D5, D6, D7, D8, D9, Unknown = 255 }
-    public enum InputScopeNameValue { Default = 0, Number = 29, Text = 49 }
+    public enum InputScopeNameValue { Number = 29 }
 
     public class InputScopeName
     {
@@ -393,8 +379,8 @@ namespace Microsoft.Phone.Controls
     public class PhoneApplicationFrame : FrameworkElement
     {
         private readonly Stack<Uri> _history = new Stack<Uri>();
+        private Uri _source;
 
-        public Uri CurrentSource { get; private set; }
         public bool CanGoBack => _history.Count > 0;
 
         public event NavigatedEventHandler Navigated;
@@ -402,17 +388,17 @@ namespace Microsoft.Phone.Controls
 
         public bool Navigate(Uri source)
         {
-            if (CurrentSource != null)
-                _history.Push(CurrentSource);
-            CurrentSource = source;
-            Navigated?.Invoke(this, new NavigationEventArgs(source));
+            if (_source != null)
+                _history.Push(_source);
+            _source = source;
+            Navigated?.Invoke(this, new NavigationEventArgs());
             return true;
         }
 
         public void GoBack()
         {
-            CurrentSource = _history.Pop();
-            Navigated?.Invoke(this, new NavigationEventArgs(CurrentSource));
+            _source = _history.Pop();
+            Navigated?.Invoke(this, new NavigationEventArgs());
         }
     }
 }
