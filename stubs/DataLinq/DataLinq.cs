@@ -109,9 +109,6 @@ namespace System.Data.Linq
             foreach (FieldInfo f in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(Table<>))
                     f.SetValue(this, GetTableOf(f.FieldType.GetGenericArguments()[0]));
-            foreach (PropertyInfo p in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                if (p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(Table<>))
-                    p.SetValue(this, GetTableOf(p.PropertyType.GetGenericArguments()[0]));
         }
 
         public Table<T> GetTable<T>() where T : class => (Table<T>)GetTableOf(typeof(T));

@@ -137,20 +137,7 @@ namespace MiniJi.DAL
 
         private KeyValueModel GetCategoryTypeByIdFromDB(int type)
         {
-            using (var db = new DBContext())
-            {
-                return (from c in db.CategoryModels
-                        where c.Classification == 1 && c.Type == type
-                        select new KeyValueModel()
-                        {
-                            Key = c.Id,
-                            Value = c.Name,
-                            Level = c.Classification,
-                            Type = c.Type,
-                            ImageUrl = c.ImageUrl,
-                            IsDefault = c.IsDefault
-                        }).FirstOrDefault();
-            }
+            return GetCategoryTypeFromDB().FirstOrDefault(c => c.Type == type);
         }
         #endregion
 
