@@ -1,7 +1,7 @@
 // Stand-in for the Windows Phone host (Silverlight and Microsoft.Phone), a whole host program that is not
 // rebuilt here: a plain stand-in with only the members MiniJi calls, enough for the app's own code to run.
 // Stubs.PhoneHost is the host's side: its isolated-storage folder, the answers its message box gives,
-// the lifetime events it raises and the taps it makes.
+// the launch it raises and the taps it makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +26,6 @@ namespace Stubs
         public static readonly List<string> MessagesShown = new List<string>();
 
         public static void RaiseLaunching() => PhoneApplicationService.Current.RaiseLaunching();
-        public static void RaiseActivated() => PhoneApplicationService.Current.RaiseActivated();
-        public static void RaiseDeactivated() => PhoneApplicationService.Current.RaiseDeactivated();
-        public static void RaiseClosing() => PhoneApplicationService.Current.RaiseClosing();
 
         /// <summary>The element of a control's applied template that has this name.</summary>
         public static T TemplateChild<T>(Control control, string name) where T : class => control.FindTemplateChild(name) as T;
@@ -366,9 +363,6 @@ namespace Microsoft.Phone.Shell
         public event EventHandler<ClosingEventArgs> Closing;
 
         internal void RaiseLaunching() => Launching?.Invoke(this, new LaunchingEventArgs());
-        internal void RaiseActivated() => Activated?.Invoke(this, new ActivatedEventArgs());
-        internal void RaiseDeactivated() => Deactivated?.Invoke(this, new DeactivatedEventArgs());
-        internal void RaiseClosing() => Closing?.Invoke(this, new ClosingEventArgs());
     }
 }
 
@@ -386,8 +380,15 @@ namespace Microsoft.Phone.Controls
         public event NavigatedEventHandler Navigated;
         public event NavigationFailedEventHandler NavigationFailed;
 
+        /// <summary>Goes only to a page the app's assembly holds (its query aside); else fails, as the phone closes the app.</summary>
         public bool Navigate(Uri source)
         {
+            string page = source.OriginalString.Split('?')[0].TrimStart('/');
+            if (!Application.Current.GetType().Assembly.GetManifestResourceNames().Contains(page))
+            {
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
+                throw new InvalidOperationException("No page at " + source.OriginalString);
+            }
             if (_source != null)
                 _history.Push(_source);
             _source = source;
