@@ -111,8 +111,6 @@ namespace System.Data.Linq
                     f.SetValue(this, GetTableOf(f.FieldType.GetGenericArguments()[0]));
         }
 
-        public Table<T> GetTable<T>() where T : class => (Table<T>)GetTableOf(typeof(T));
-
         private ITable GetTableOf(Type t)
         {
             if (!_tables.TryGetValue(t, out ITable table))

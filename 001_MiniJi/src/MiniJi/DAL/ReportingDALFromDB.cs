@@ -108,8 +108,8 @@ namespace MiniJi.DAL
 								  let parent = categories.ContainsKey(category.ParentCategoryID) ? categories[category.ParentCategoryID] : category
 								  let accountId = type == 1 ? f.IncomeAccount : f.ExpenditureAccount
 								  where f.CreateTime >= setting.BeginTime.Date && f.CreateTime < setting.EndTime.Date.AddDays(1)
-								  && (setting.CategoryList == null || setting.CategoryList.Count == 0 || setting.CategoryList.Contains(parent.Id))
-								  && (setting.AccountList == null || setting.AccountList.Count == 0 || setting.AccountList.Contains(accountId))
+								  && setting.CategoryList.Contains(parent.Id)
+								  && setting.AccountList.Contains(accountId)
 								  && (string.IsNullOrEmpty(setting.Desc) || (f.Desc != null && f.Desc.Contains(setting.Desc)))
 								  orderby f.CreateTime descending
 								  select new ReportingModel()

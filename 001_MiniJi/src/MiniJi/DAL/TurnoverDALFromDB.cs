@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using MiniJi.DataBase;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models;
 
@@ -17,13 +16,13 @@ namespace MiniJi.DAL
         {
             using (var db = new DBContext())
             {
-                Dictionary<int, CategoryModel> categories = db.CategoryModels.ToDictionary(c => c.Id);
                 Dictionary<int, string> accounts = db.AccountModels.ToDictionary(a => a.Id, a => a.Name);
 
                 var records = from f in db.FinanceAccountingModels
+                              join category in db.CategoryModels on
+                              f.CategoryID equals category.Id
                               where f.CreateTime >= param.StartDate.Date
                               && f.CreateTime < param.EndDate.Date.AddDays(1)
-                              && categories.ContainsKey(f.CategoryID)
                               && (param.IsTypeAll || param.Type.Contains(f.CategoryID))
                               && (param.IsAccountAll || param.Account.Contains(f.IncomeAccount) || param.Account.Contains(f.ExpenditureAccount))
                               && (string.IsNullOrEmpty(param.Keyword) || (f.Desc != null && f.Desc.Contains(param.Keyword)))
@@ -31,17 +30,17 @@ namespace MiniJi.DAL
                               select new PerTurnoverDetails()
                               {
                                   DetailsDataTime = f.CreateTime,
-                                  DetailsDescription = categories[f.CategoryID].Name,
+                                  DetailsDescription = category.Name,
                                   DetailsAmount = f.Amount,
-                                  ImagePath = categories[f.CategoryID].ImageUrl,
-                                  Type = categories[f.CategoryID].Type,
+                                  ImagePath = category.ImageUrl,
+                                  Type = category.Type,
                                   DetailsID = f.Id,
                                   Income_Account = accounts.ContainsKey(f.IncomeAccount) ? accounts[f.IncomeAccount] : null,
                                   Expend_Account = accounts.ContainsKey(f.ExpenditureAccount) ? accounts[f.ExpenditureAccount] : null,
                                   IncomeUID = f.IncomeAccount,
                                   ExpendUID = f.ExpenditureAccount,
                                   TypeId = f.CategoryID,
-                                  ParentID = categories[f.CategoryID].ParentCategoryID,
+                                  ParentID = category.ParentCategoryID,
                                   Comments = f.Desc
                               };
 
