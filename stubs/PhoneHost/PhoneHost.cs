@@ -33,15 +33,21 @@ namespace Stubs
         /// <summary>Taps a button: its Click is raised.</summary>
         public static void Tap(Button button) => button.RaiseClick();
 
-        internal static XElement FindStyleTemplate(Type controlType)
+        /// <summary>The assembly's embedded XAML whose resource name ends so, or null.</summary>
+        internal static XDocument LoadXaml(Assembly assembly, string nameEnd)
         {
-            Assembly assembly = controlType.Assembly;
-            string name = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("Themes.generic.xaml", StringComparison.OrdinalIgnoreCase));
+            string name = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith(nameEnd, StringComparison.OrdinalIgnoreCase));
             if (name == null)
                 return null;
-            XDocument doc;
             using (Stream s = assembly.GetManifestResourceStream(name))
-                doc = XDocument.Load(s);
+                return XDocument.Load(s);
+        }
+
+        internal static XElement FindStyleTemplate(Type controlType)
+        {
+            XDocument doc = LoadXaml(controlType.Assembly, "Themes.generic.xaml");
+            if (doc == null)
+                return null;
             foreach (XElement style in doc.Root.Elements().Where(e => e.Name.LocalName == "Style"))
             {
                 string target = (string)style.Attribute("TargetType") ?? "";
@@ -157,10 +163,7 @@ namespace System.Windows
         protected void InitializeComponent()
         {
             Assembly assembly = GetType().Assembly;
-            string name = assembly.GetManifestResourceNames().First(n => n.EndsWith("App.xaml", StringComparison.Ordinal));
-            XDocument doc;
-            using (Stream s = assembly.GetManifestResourceStream(name))
-                doc = XDocument.Load(s);
+            XDocument doc = Stubs.PhoneHost.LoadXaml(assembly, "App.xaml");
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             foreach (XElement e in doc.Root.Elements())
             {
