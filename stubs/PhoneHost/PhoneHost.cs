@@ -1,7 +1,7 @@
 // Stand-in for the Windows Phone host (Silverlight and Microsoft.Phone), a whole host program that is not
 // rebuilt here: a plain stand-in with only the members MiniJi calls, enough for the app's own code to run.
 // Stubs.PhoneHost is the host's side: its isolated-storage folder, the answers its message box gives,
-// the launch it raises and the taps it makes.
+// the launch it raises, the taps it makes and the keys it presses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,9 @@ namespace Stubs
 
         /// <summary>Taps a button: its Click is raised.</summary>
         public static void Tap(Button button) => button.RaiseClick();
+
+        /// <summary>Presses a key in a text box: its KeyDown is raised; whether a handler kept the key from the box.</summary>
+        public static bool Press(TextBox box, System.Windows.Input.Key key) => box.RaiseKeyDown(key);
 
         /// <summary>The assembly's embedded XAML whose resource name ends so, or null.</summary>
         internal static XDocument LoadXaml(Assembly assembly, string nameEnd)
@@ -227,7 +230,7 @@ namespace System.Windows.Navigation
 
 namespace System.Windows.Input
 {
-    public enum Key { None = 0, D0 = 20, D1, D2, D3, D4, D5, D6, D7, D8, D9, Unknown = 255 }
+    public enum Key { None = 0, Back = 1, D0 = 20, D1, D2, D3, D4, D5, D6, D7, D8, D9, Unknown = 255 }
     public enum InputScopeNameValue { Number = 29 }
 
     public class InputScopeName
@@ -296,6 +299,13 @@ namespace System.Windows.Controls
         public int SelectionStart { get; set; }
         public event System.Windows.Input.KeyEventHandler KeyDown;
         public bool Focus() => true;
+
+        internal bool RaiseKeyDown(System.Windows.Input.Key key)
+        {
+            var e = new System.Windows.Input.KeyEventArgs { Key = key };
+            KeyDown?.Invoke(this, e);
+            return e.Handled;
+        }
     }
 
     public class Button : Control

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
+using System.Windows.Input;
 using MiniJi.Common;
 using MiniJi.DataBase;
 using MiniJi.DataBase.DBContext;
@@ -170,6 +171,27 @@ namespace MiniJi.Tests
                 Assert.Empty(Type("7", "Cancel"));
             }
             Assert.Equal(before, (Budget(), Budget(_parent.Id), Budget(_child.Id), all.BudgetAll, one.BudgetSecAll));
+        }
+
+        [Fact]
+        public void TheInputBoxLimitsTheAmountButBackspaceStillEdits()
+        {
+            OpenParent();
+            AppHost.Locator.BudgetsVM.BudgetsInput.Execute(new Button());
+            var box = PhoneHost.TemplateChild<TextBox>((Control)InputBox.popup.Child, "InputText");
+            // the box's text, the cursor at its end, and a key: whether the key was kept out, and the text after
+            (bool, string) Press(string text, Key key)
+            {
+                (box.Text, box.SelectionStart) = (text, text.Length);
+                return (PhoneHost.Press(box, key), box.Text);
+            }
+            Assert.Equal((true, "12345678"), Press("12345678", Key.D1)); // eight digits at most
+            Assert.Equal((false, "12345678"), Press("12345678", Key.Back));
+            Assert.Equal((true, "1.25"), Press("1.25", Key.D3)); // two decimals at most
+            Assert.Equal((false, "1.25"), Press("1.25", Key.Back));
+            Assert.Equal((true, "5"), Press("0", Key.D5)); // a digit replaces a lone zero
+            Assert.Equal((false, "0"), Press("0", Key.Back));
+            Assert.Empty(Type("7", "Cancel"));
         }
     }
 }

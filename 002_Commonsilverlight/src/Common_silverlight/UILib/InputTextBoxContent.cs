@@ -120,7 +120,8 @@ namespace MiniJi.Common
                     return;
                 }
 
-                if (_InputBox.Text == "0" && e.Key.ToString().CompareTo("D0") != 0 && e.Key.ToString().CompareTo("Unknown") != 0)
+                if (_InputBox.Text == "0" && e.Key.ToString().CompareTo("D0") != 0 && e.Key.ToString().CompareTo("Unknown") != 0
+                    && e.Key >= Key.D0 && e.Key <= Key.D9)
                 {
                     _InputBox.Text = e.Key.ToString().Substring(1, 1);
                     _InputBox.SelectionStart = _InputBox.Text.Length;
@@ -128,7 +129,7 @@ namespace MiniJi.Common
                     return;
                 }
             }
-            else
+            else if (e.Key != Key.Back)
             {
                 e.Handled = true;
             }
@@ -143,13 +144,14 @@ namespace MiniJi.Common
                 int pos = _InputBox.Text.IndexOf('.');
                 string behind = _InputBox.Text.Substring(pos + 1);
 
-                if (behind.Length >= 2)      //now inputmaximum inputdigits 2,
+                if (behind.Length >= 2 && e.Key != Key.Back)      //now inputmaximum inputdigits 2,
                 {
                     e.Handled = true;       //revise content didn't appear
                     return false;
                 }
             }
-            else if (cutstring.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0)   //整数
+            else if (cutstring.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0
+                && e.Key >= Key.D0 && e.Key <= Key.D9)   //整数
             {
                 string after = _InputBox.Text.Substring(1, _InputBox.Text.Length - 1);
                 string current = e.Key.ToString().Substring(1, 1);

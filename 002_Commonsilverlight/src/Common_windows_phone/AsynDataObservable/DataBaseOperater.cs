@@ -14,7 +14,7 @@ namespace MiniJi.Common.AsynDataObservable
         {
             try
             {
-                Monitor.Enter(this);
+                Monitor.Enter(_readAndWriteLock);
             }
             catch (ArgumentNullException)
             {
@@ -28,15 +28,18 @@ namespace MiniJi.Common.AsynDataObservable
             catch (ArgumentNullException)
             {
                 MessageBox.Show("Read DataBase Error:callbackType");
-                new ArgumentNullException();
+                throw;
             }
-            try
+            finally
             {
-                Monitor.Exit(this);
-            }
-            catch (ArgumentNullException)
-            {
-                new ArgumentNullException();
+                try
+                {
+                    Monitor.Exit(_readAndWriteLock);
+                }
+                catch (ArgumentNullException)
+                {
+                    new ArgumentNullException();
+                }
             }
         }
 
@@ -58,15 +61,18 @@ namespace MiniJi.Common.AsynDataObservable
             catch (ArgumentNullException)
             {
                 MessageBox.Show("Read DataBase Error:callbackType");
-                new ArgumentNullException();
+                throw;
             }
-            try
+            finally
             {
-                Monitor.Exit(_readAndWriteLock);
-            }
-            catch (ArgumentNullException)
-            {
-                new ArgumentNullException();
+                try
+                {
+                    Monitor.Exit(_readAndWriteLock);
+                }
+                catch (ArgumentNullException)
+                {
+                    new ArgumentNullException();
+                }
             }
         }
 
@@ -85,20 +91,23 @@ namespace MiniJi.Common.AsynDataObservable
                 try
                 {
                     SetData(data);
+                    NotifyObservers(callbackType, null);
                 }
                 catch (ArgumentNullException)
                 {
                     MessageBox.Show("Write DataBase Error:callbackType");
-                    new ArgumentNullException();
+                    throw;
                 }
-                NotifyObservers(callbackType, null);
-                try
+                finally
                 {
-                    Monitor.Exit(_readAndWriteLock);
-                }
-                catch (ArgumentNullException)
-                {
-                    new ArgumentNullException();
+                    try
+                    {
+                        Monitor.Exit(_readAndWriteLock);
+                    }
+                    catch (ArgumentNullException)
+                    {
+                        new ArgumentNullException();
+                    }
                 }
             }
         }
