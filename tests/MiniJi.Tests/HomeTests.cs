@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using MiniJi.DAL;
 using MiniJi.DataBase;
+using MiniJi.Common.AsynDataObservable;
 using MiniJi.DataBase.DBContext;
+using MiniJi.Models;
 using MiniJi.Resources.Localization;
 using Xunit;
 
@@ -52,6 +54,7 @@ namespace MiniJi.Tests
             Assert.Equal("-" + Money(Sum(2, now.Date)), p.sDayExpendMoney);
             Assert.Equal("+" + Money(Sum(1, monday)), p.sWeekIncomeMoney);
             Assert.Equal("-" + Money(Sum(2, monday)), p.sWeekExpendMoney);
+            Assert.Equal(monday.ToString("MM-dd") + "~" + monday.AddDays(6).ToString("MM-dd"), p.sDateAreaOfWeek);
             Assert.Equal("+" + Money(600m), p.sMonthIncomeMoney);
             Assert.Equal("-" + Money(95.5m), p.sMonthExpendMoney);
             Assert.Equal(Money(300m - 95.5m), p.sBudgetMoney);
@@ -79,6 +82,43 @@ namespace MiniJi.Tests
                 e.Command.Execute(null);
                 Assert.Equal(e.Page, Assert.Single(AppHost.Navigations).OriginalString);
             }
+        }
+    }
+
+    /// <summary>J2: MainPageDAL's year figures, on a database of their own.</summary>
+    public class HomeYearTests : IClassFixture<AppHost>, IObserver
+    {
+        private readonly Dictionary<string, object> _results = new Dictionary<string, object>();
+
+        void IObserver.Notify(string callbackType, object result)
+        {
+            lock (_results) _results[callbackType] = result;
+        }
+
+        [Fact]
+        public void YearTotalsAndBudgetCoverTheWholeYear()
+        {
+            DateTime now = DateTime.Now, january = new DateTime(now.Year, 1, 1);
+            int otherMonth = now.Month == 12 ? 1 : 12;
+            using (var db = new DBContext())
+            {
+                int income = db.CategoryModels.First(c => c.Type == 1 && c.Classification == 2).Id;
+                foreach (var (when, amount) in new[] { (january, 70m), (now, 5m), (january.AddDays(-1), 999m) })
+                    db.FinanceAccountingModels.InsertOnSubmit(new FinanceAccountingModel { CategoryID = income, Amount = amount, CreateTime = when, IncomeAccount = 1 });
+                var tops = db.CategoryModels.Where(c => c.Classification == 1).Take(3).ToList();
+                (tops[0].BudgetAmount, tops[0].BudgetTime) = (100m, now.Year * 100 + otherMonth);
+                (tops[1].BudgetAmount, tops[1].BudgetTime) = (40m, now.Year * 100 + now.Month);
+                (tops[2].BudgetAmount, tops[2].BudgetTime) = (999m, (now.Year - 1) * 100 + 12);
+                db.SubmitChanges();
+            }
+            var dal = new MainPageDAL();
+            dal.Register(this);
+            dal.GetAmountByDate(FlagsDateType.Year);
+            dal.GetBudgetAmount(FlagsDateType.Year);
+            AppHost.WaitFor(() => { lock (_results) return _results.Count == 2; }, "the year's figures");
+            var amounts = (MainPageModel)_results[MainPageDAL.GetAmountByDateString];
+            Assert.Equal((75m, 0m), (amounts.IncomeAmount, amounts.OutcomeAmount));
+            Assert.Equal(140m, _results[MainPageDAL.GetBudgetAmountString]);
         }
     }
 }

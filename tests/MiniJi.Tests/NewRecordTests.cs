@@ -81,7 +81,7 @@ namespace MiniJi.Tests
             vm.Flag = 1;
             vm.Amount = "12.5";
             vm.DoSaveData();
-            vm.IncomeCategoryID = income;
+            // after a save both categories are cleared: an expense needs only its own
             vm.ExpendCategoryID = expend;
             vm.Flag = 2;
             vm.Amount = "3.25";

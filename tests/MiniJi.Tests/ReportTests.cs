@@ -180,6 +180,20 @@ namespace MiniJi.Tests
             var shown = (ReportingModel)PhoneApplicationService.Current.State["SubReport"];
             Assert.Equal((line.CategoryName, 40m), (shown.CategoryName, shown.Amount));
             Assert.Equal(40m, Assert.Single(Assert.Single(detail.sourceitem.SubReport)).Amount);
+
+            // the last line's record moved into the first line's category: the chosen line is gone
+            var first = forms.Reports[0];
+            forms.ChosenIndex = forms.Reports.Count - 1;
+            forms.ShowSubReportCommand.Execute(forms.Reports[forms.ChosenIndex]);
+            detail.ResetSubReport();
+            record = Assert.Single(Assert.Single(detail.sourceitem.SubReport));
+            detail.ShowEditDataCommand.Execute(record);
+            edit.ExpenseCategoryID = first.Children[0].CategoryId; // SelectCategoryView's choice
+            goBacks = AppHost.GoBacks;
+            edit.WriteDatebase.Execute(null);
+            AppHost.WaitFor(() => AppHost.GoBacks > goBacks, "the report after the second edit");
+            forms.bIsEdited = false;
+            Assert.Equal((first.CategoryName, 65m), (Assert.Single(forms.Reports).CategoryName, forms.Reports[0].Amount));
         }
     }
 }

@@ -6,6 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
+using MiniJi.Common.AsynDataObservable;
+using MiniJi.DAL;
 using MiniJi.DataBase;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models.SettingModel;
@@ -84,8 +86,15 @@ namespace MiniJi.Tests
     }
 
     /// <summary>J11 accounts.</summary>
-    public class AccountSettingTests : IClassFixture<AppHost>
+    public class AccountSettingTests : IClassFixture<AppHost>, IObserver
     {
+        private AccountSettingModel _byId;
+
+        void IObserver.Notify(string callbackType, object result)
+        {
+            if (callbackType == SettingDAL.CAccountByID) _byId = (AccountSettingModel)result;
+        }
+
         private static List<AccountModel> Accounts()
         {
             using (var db = new DBContext())
@@ -106,18 +115,15 @@ namespace MiniJi.Tests
             Assert.False(vm.IsMessageBox);
             vm.Name = "工资卡";
             vm.AccountBalance = 0m;
-            Setting.Says(I18N.MessageBox_Show_AccountAmount, vm.EditCommand);
-            Assert.False(vm.IsMessageBox);
-            vm.AccountBalance = 50m;
             Setting.After(1, () => vm.EditCommand.Execute(null));
-            // edit: itemEdit_Click
-            vm.AccountModel = vm.AccountCollection.Single(a => a.Name == "工资卡" && a.AccountBalance == 50m);
+            // edit: itemEdit_Click; an overdrawn balance is kept
+            vm.AccountModel = vm.AccountCollection.Single(a => a.Name == "工资卡" && a.AccountBalance == 0m);
             int id = vm.AccountModel.Id;
             vm.BooAddOrEdit = false;
             vm.Name = "工资卡2";
-            vm.AccountBalance = 80.5m;
+            vm.AccountBalance = -80.5m;
             Setting.After(1, () => vm.EditCommand.Execute(null));
-            Assert.Contains(Accounts(), a => a.Id == id && a.Name == "工资卡2" && a.AccountBalance == 80.5m);
+            Assert.Contains(Accounts(), a => a.Id == id && a.Name == "工资卡2" && a.AccountBalance == -80.5m);
             // default: menuDefault_Click
             vm.AccountModel = vm.AccountCollection.Single(a => a.Id == id && a.Name == "工资卡2");
             vm.SetDefault.Execute(null);
@@ -134,6 +140,16 @@ namespace MiniJi.Tests
             Setting.After(1, () => vm.DeleteCommand.Execute(null));
             Assert.Equal(new[] { 1, id }, Accounts().Select(a => a.Id));
             Assert.Equal(new[] { 1, id }, vm.AccountCollection.Select(a => a.Id));
+
+            // SettingDAL's list insert keeps each balance; the account read by its id comes back as such
+            var dal = new SettingDAL();
+            dal.InsertAccount(new List<AccountSettingModel> { new AccountSettingModel { Name = "储蓄卡", AccountBalance = 12.5m, Desc = "" } });
+            var saved = Accounts().Single(a => a.Name == "储蓄卡");
+            Assert.Equal(12.5m, saved.AccountBalance);
+            dal.Register(this);
+            dal.AsynGetAccountByID(saved.Id);
+            AppHost.WaitFor(() => _byId != null, "the account read by its id");
+            Assert.Equal(("储蓄卡", 12.5m), (_byId.Name, _byId.AccountBalance));
         }
     }
 

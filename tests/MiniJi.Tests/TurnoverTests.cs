@@ -35,7 +35,11 @@ namespace MiniJi.Tests
         {
             var vm = AppHost.Locator.TurnoverVM;
             var filter = AppHost.Locator.TurnoverFilterVM;
+            var raised = new List<string>();
+            filter.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
             filter.Loading.Execute(null);
+            Assert.Contains("AccountSource", raised); // the pickers bind the lists made anew
+            Assert.Contains("CategorySource", raised);
             var accounts = vm.AllAccountItems.Where(account ?? (a => true)).ToList();
             vm.AccountSelelctItems.Clear();
             vm.AccountSelelctItems.AddRange(accounts);

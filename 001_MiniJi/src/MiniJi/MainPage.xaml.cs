@@ -69,6 +69,7 @@ namespace MiniJi
                     ScrollRightAnimation.Completed += ScrollRightAnimation_Completed;
                     break;
                 default:
+                    NavigationViewElement.ArrowElement.MouseLeftButtonUp += DoArrowClick;
                     break;
             }
         }

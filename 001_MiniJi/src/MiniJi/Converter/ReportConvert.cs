@@ -22,7 +22,7 @@ namespace MiniJi.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string str = "0.00";
+            string str = "";
             if (value != null)
             {
                 str = value as string;

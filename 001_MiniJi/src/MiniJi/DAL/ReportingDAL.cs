@@ -94,7 +94,7 @@ namespace MiniJi.DAL
 					all = new ObservableCollection<CategoryModel>(cate);
 				}
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 			return all;
 		}
 		#endregion
@@ -129,7 +129,7 @@ namespace MiniJi.DAL
 					all = new ObservableCollection<AccountModel>(acc);
 				}
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 			return all;
 		}
 		#endregion
@@ -260,7 +260,7 @@ namespace MiniJi.DAL
 					GetProgress(ref all);
 				}
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 			return all;
 		}
 		#endregion

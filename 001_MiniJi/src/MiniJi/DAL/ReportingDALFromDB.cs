@@ -142,7 +142,7 @@ namespace MiniJi.DAL
 					GetProgress(ref all);
 				}
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 			return all;
 		}
 		#endregion

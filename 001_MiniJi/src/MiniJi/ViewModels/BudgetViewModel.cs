@@ -180,7 +180,7 @@ namespace MiniJi.ViewModels
                         _budgetDal.UpdateCategory(modelItem);
                         ItemData = _budgetDal.GetCategoryBudgetByLevel(2, _Data.Id);
                     }
-                    else if (decFirBudgetTotal < Convert.ToDecimal(model.BudgetNum) && decSencBudgetTotal > Convert.ToDecimal(_BudgetSecAll))
+                    else if (decFirBudgetTotal <= Convert.ToDecimal(model.BudgetNum) && decSencBudgetTotal > Convert.ToDecimal(_BudgetSecAll))
                     {
                         BudgetSecAll = Convert.ToString(decSencBudgetTotal);
                         _Data.BudgetNum = BudgetSecAll;

@@ -28,7 +28,7 @@ namespace MiniJi.ViewModels.TurnoverFloder
         private ICommand _writeDatebase;
 
         private bool bSaveFinancial = false;
-        private bool bSetAccount = false;
+        private int iSetAccount = 0;
 
 
         public bool bTransAccountDisable { get; set; }
@@ -285,13 +285,14 @@ namespace MiniJi.ViewModels.TurnoverFloder
                     } break;
                 case "SetAccountBalance":
                     {
-                        bSetAccount = true;
+                        iSetAccount++;
                     } break;
             }
-            if (bSaveFinancial && bSetAccount)
+            //转账修改两个账户的余额，两次回调后才算完成
+            if (bSaveFinancial && iSetAccount == (3 == Detail.Type ? 2 : 1))
             {
                 bSaveFinancial = false;
-                bSetAccount = false;
+                iSetAccount = 0;
                 ViewModelLocator.Instance.TurnoverVM.ResetQueryData();
 
                 Messenger.Default.Send(false, "token_goback");

@@ -178,7 +178,7 @@ namespace MiniJi.DAL
                 deleter.BudgetTime = item.BudgetTime;
                 deleter.Desc = item.Desc;
                 deleter.IsDefault = item.IsDefault;
-                deleter.CreateTime = DateTime.Now;
+                deleter.CreateTime = item.CreateTime;
 
                 dbCtx.SubmitChanges();
             }
@@ -207,7 +207,7 @@ namespace MiniJi.DAL
                     deleter.BudgetTime = item.BudgetTime;
                     deleter.Desc = item.Desc;
                     deleter.IsDefault = item.IsDefault;
-                    deleter.CreateTime = DateTime.Now;
+                    deleter.CreateTime = item.CreateTime;
                 }
 
                 dbCtx.SubmitChanges();
@@ -506,6 +506,7 @@ namespace MiniJi.DAL
                     var newAccount = new AccountModel()
                     {
                         Name = item.Name,
+                        AccountBalance = item.AccountBalance,
                         Desc = item.Desc,
                         IsDefault = item.IsDefault,
                         CreateTime = DateTime.Now,
@@ -562,7 +563,7 @@ namespace MiniJi.DAL
                 deleter.AccountBalance = item.AccountBalance;
                 deleter.Desc = item.Desc;
                 deleter.IsDefault = item.IsDefault;
-                deleter.CreateTime = DateTime.Now;
+                deleter.CreateTime = item.CreateTime;
 
                 dbCtx.SubmitChanges();
             }
@@ -586,7 +587,7 @@ namespace MiniJi.DAL
                     deleter.AccountBalance = item.AccountBalance;
                     deleter.Desc = item.Desc;
                     deleter.IsDefault = item.IsDefault;
-                    deleter.CreateTime = DateTime.Now;
+                    deleter.CreateTime = item.CreateTime;
                 }
 
                 dbCtx.SubmitChanges();
@@ -663,7 +664,7 @@ namespace MiniJi.DAL
         {
             Thread thread = new Thread(delegate(object tmp)
             {
-                ReadFromDataBase<int, AccountSettingModel>(CCategoryByLevel, GetAccountByID, ID);
+                ReadFromDataBase<int, AccountSettingModel>(CAccountByID, GetAccountByID, ID);
             });
 
             thread.Start(ID);

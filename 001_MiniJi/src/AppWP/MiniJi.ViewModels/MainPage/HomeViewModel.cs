@@ -105,6 +105,10 @@ namespace MiniJi.ViewModels
             int iDateMonth = dtTemp.Month;
             int iDateYear = dtTemp.Year;
             int iWeek = (int)dtTemp.DayOfWeek;
+            if (iWeek == 0)
+            {
+                iWeek = 7;
+            }
             int iDateDay = dtTemp.Day;
             DateTime dtBegin = dtTemp.AddDays(-(iWeek - 1));
             DateTime dtEnd = dtBegin.AddDays(6);

@@ -371,6 +371,7 @@ namespace MiniJi.ViewModels
                         AccountModel.AccountBalance = _tempAccountCollection[i].AccountBalance;
                         AccountModel.Desc = _tempAccountCollection[i].Desc;
                         AccountModel.IsDefault = _tempAccountCollection[i].IsDefault;
+                        AccountModel.CreateTime = _tempAccountCollection[i].CreateTime;
 
                         this.AccountCollection.Add(AccountModel);
                     }
@@ -450,7 +451,7 @@ namespace MiniJi.ViewModels
                 
             }
 
-            if (!this.RegexValidate("^(([0-9]+\\.[0-9]*[1-9][0-9]*)|([0-9]*[1-9][0-9]*\\.[0-9]+)|([0-9]*[1-9][0-9]*))$", this.AccountBalance.ToString()))
+            if (!this.RegexValidate("^-?[0-9]+(\\.[0-9]+)?$", this.AccountBalance.ToString()))
             {
                 System.Windows.MessageBox.Show(I18N.MessageBox_Show_AccountAmount);
                 this._IsMessageBox = false;

@@ -213,7 +213,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
             FinanceAccountingModel finance = new FinanceAccountingModel();
             finance.Amount = Convert.ToDecimal(Amount);
             finance.CreateTime = CreateDateTime;
-            finance.Desc = KeyWord;
+            finance.Desc = KeyWord == "编辑备注" ? Detail.Desc : KeyWord;
             if (Detail.Type == 1)
             {
                 finance.IncomeAccount = DetailBinding.ID;

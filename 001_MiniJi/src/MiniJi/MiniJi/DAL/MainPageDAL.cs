@@ -51,6 +51,8 @@ namespace MiniJi.DAL
                             dtend = MonthEnd(dtstart);
                             break;
                         case FlagsDateType.Year:
+                            dtstart = new DateTime(DateTime.Now.Year, 1, 1);
+                            dtend = dtstart.AddYears(1).AddDays(-1);
                             break;
                     }
                     var m = from finalcia in db.FinanceAccountingModels
@@ -115,6 +117,8 @@ namespace MiniJi.DAL
                         dtend = MonthEnd(dtstart);
                         break;
                     case FlagsDateType.Year:
+                        dtstart = new DateTime(DateTime.Now.Year, 1, 1);
+                        dtend = dtstart.AddYears(1).AddDays(-1);
                         break;
                 }
                 using (var db = new DBContext())

@@ -243,7 +243,7 @@ namespace MiniJi.ViewModels.NewRecordViewModel
                     MessageBox.Show(I18N.Newrecord_Tips_ChooseAccount);
                     return false;
                 }
-                else if (IncomeCategoryID == 0 || ExpendCategoryID == 0)
+                else if ((Flag == 1 ? IncomeCategoryID : ExpendCategoryID) == 0)
                 {
                     MessageBox.Show(I18N.Newrecord_Tips_ChooseCategory);
                     return false;

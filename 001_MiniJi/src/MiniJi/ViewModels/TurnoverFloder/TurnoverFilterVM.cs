@@ -36,6 +36,16 @@ namespace MiniJi.ViewModels.TurnoverFloder
 		/// 关键字
 		/// </summary>
 		private string _turnKeyWord;
+
+		/// <summary>
+		/// 账户数据源
+		/// </summary>
+		private ObservableCollection<KeyValueModel> _accountSource;
+
+		/// <summary>
+		/// 类别数据源
+		/// </summary>
+		private ObservableCollection<KeyValueModel> _categorySource;
 		#endregion
 
 		#region 初始化命令
@@ -77,8 +87,15 @@ namespace MiniJi.ViewModels.TurnoverFloder
 		/// </summary>
 		public ObservableCollection<KeyValueModel> AccountSource
 		{
-			get;
-			set;
+			get
+			{
+				return _accountSource;
+			}
+			set
+			{
+				_accountSource = value;
+				RaisePropertyChanged("AccountSource");
+			}
 		}
 
 		/// <summary>
@@ -86,8 +103,15 @@ namespace MiniJi.ViewModels.TurnoverFloder
 		/// </summary>
 		public ObservableCollection<KeyValueModel> CategorySource
 		{
-			get;
-			set;
+			get
+			{
+				return _categorySource;
+			}
+			set
+			{
+				_categorySource = value;
+				RaisePropertyChanged("CategorySource");
+			}
 		}
 
 		/// <summary>

@@ -129,7 +129,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -170,7 +174,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -211,7 +219,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -253,7 +265,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -296,7 +312,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -338,7 +358,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -380,7 +404,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -421,7 +449,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                            if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                            if (index < 0 || index >= Reports.Count)
+                            {
+                                PhoneApplicationService.Current.State.Remove("SubReport");
+                            }
+                            else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
                                 int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 
@@ -462,7 +494,11 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         if (bIsEdited)
                         {
                             int index = ViewModelLocator.Instance.ReportFormsVM.ChosenIndex;
-                        if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
+                        if (index < 0 || index >= Reports.Count)
+                        {
+                            PhoneApplicationService.Current.State.Remove("SubReport");
+                        }
+                        else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                         {
                             int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
 

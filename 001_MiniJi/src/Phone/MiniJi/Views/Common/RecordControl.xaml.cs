@@ -172,7 +172,7 @@ namespace MiniJi.Views.Common
                 "DateValue",
                 typeof(DateTime),
                 typeof(RecordControl),
-                new PropertyMetadata(null)
+                new PropertyMetadata(DateTime.Now)
             );
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace MiniJi.Views.Common
                 "IncomeSecCategoryID",
                 typeof(int),
                 typeof(RecordControl),
-                new PropertyMetadata(null)
+                new PropertyMetadata(0)
             );
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace MiniJi.Views.Common
                 "ExpendSecCategoryID",
                 typeof(int),
                 typeof(RecordControl),
-                new PropertyMetadata(null)
+                new PropertyMetadata(0)
             );
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace MiniJi.Views.Common
                 "ExpendRadioCheckStatus",
                 typeof(bool),
                 typeof(RecordControl),
-                new PropertyMetadata(null)
+                new PropertyMetadata(false)
             );
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace MiniJi.Views.Common
                 "TransRadioCheckStatus",
                 typeof(bool),
                 typeof(RecordControl),
-                new PropertyMetadata(null)
+                new PropertyMetadata(false)
             );
 
 
@@ -767,7 +767,7 @@ namespace MiniJi.Views.Common
                     e.Handled = true;
                 }
             }
-            else
+            else if (e.Key != Key.Back)
             {
                 e.Handled = true;
             }
@@ -791,7 +791,7 @@ namespace MiniJi.Views.Common
                 int locationB = AmountTextBox.Text.IndexOf('.');
                 //取得小数点后面的值
                 string TempValue = AmountTextBox.Text.Substring(locationB + 1);
-                if (TempValue.Length >= 2)
+                if (TempValue.Length >= 2 && e.Key != Key.Back)
                 {
                     e.Handled = true;
                     return false;

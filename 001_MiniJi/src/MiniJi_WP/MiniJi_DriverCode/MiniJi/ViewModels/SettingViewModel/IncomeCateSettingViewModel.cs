@@ -475,7 +475,7 @@ namespace MiniJi.ViewModels
             if (CheckInput() && Classification == 2)
             {
                 CategoryModel = new CategorySettingModel() { CateName = CateName, Desc = Desc, ImageUrl = ImageUrl, BudgetAmount = BudgetAmount, ParentCategoryID = Id, Classification = 2, IsDefault = false, Type = Type };
-                CategoryModel.Add(CategoryModel);
+                SubCateCollection.Add(CategoryModel);
                 _DAL.AsynInsertCategory(CategoryModel);
             }
         }
@@ -534,7 +534,7 @@ namespace MiniJi.ViewModels
                                 this.ParentName = selectItem.CateName;
                                 this.Id = selectItem.Id;
                                 this.Type = selectItem.Type;
-                                this._Desc = selectItem.Desc;
+                                this.Desc = selectItem.Desc;
                                 this.ImageUrl = selectItem.ImageUrl;
                                 this.IsDefault = selectItem.IsDefault;
                                 _DAL.AsynGetCategoryByPID(selectItem.Id);
