@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MiniJi.Common.AsynDataObservable;
 using MiniJi.DAL;
 using MiniJi.DataBase;
-using MiniJi.Common.AsynDataObservable;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models;
 using MiniJi.Resources.Localization;
