@@ -32,7 +32,7 @@ class Program
         Messenger.Default.Register<Action>(app, "token_uidispatcher", action => action());
         Messenger.Default.Register<Uri>(app, "token_navigation", uri => app.RootFrame.Navigate(uri));
         Messenger.Default.Register<bool>(app, "token_progressbar", isShow => { });
-        Messenger.Default.Register<bool>(app, "token_goback", isShow => { if (app.RootFrame.CanGoBack) app.RootFrame.GoBack(); });
+        Messenger.Default.Register<bool>(app, "token_goback", goBack => { if (app.RootFrame.CanGoBack) app.RootFrame.GoBack(); });
         app.RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
 
         int records;

@@ -41,7 +41,7 @@ namespace MiniJi.Tests
                 Messenger.Default.Register<Action>(page, "token_uidispatcher", action => action());
                 Messenger.Default.Register<Uri>(page, "token_navigation", uri => { lock (Navigations) Navigations.Add(uri); ((App)System.Windows.Application.Current).RootFrame.Navigate(uri); });
                 Messenger.Default.Register<bool>(page, "token_progressbar", isShow => { });
-                Messenger.Default.Register<bool>(page, "token_goback", isShow =>
+                Messenger.Default.Register<bool>(page, "token_goback", goBack =>
                 {
                     Interlocked.Increment(ref GoBacks);
                     var frame = ((App)System.Windows.Application.Current).RootFrame;

@@ -108,7 +108,7 @@ namespace MiniJi.Tests
             decimal cash = Balance(1), card = Balance(2);
 
             var list = AppHost.Locator.TurnoverVM;
-            list.Grid_ManipulationCompleted.Execute(TurnoverListTests.Load(true).Single().Single());
+            list.ShowDetailCommand.Execute(TurnoverListTests.Load(true).Single().Single());
             var detail = AppHost.Locator.TurnoverDetailVM;
             Assert.Equal((2, food), (detail.DetailBinding.Key, detail.ExpenseCategoryID));
             detail.Amount = "45.5";

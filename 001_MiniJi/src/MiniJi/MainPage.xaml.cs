@@ -27,7 +27,7 @@ namespace MiniJi
             Messenger.Default.Register<Uri>(this, "token_navigation", (uri) => { NavigationService.Navigate(uri); });
             Messenger.Default.Register<Action>(this, "token_uidispatcher", (action) => { Dispatcher.BeginInvoke(action); });
             Messenger.Default.Register<bool>(this, "token_progressbar", (IsShow) => { ProgressBarEx.Show(IsShow); });
-            Messenger.Default.Register<bool>(this, "token_goback", (Isshow) =>
+            Messenger.Default.Register<bool>(this, "token_goback", (goBack) =>
             {
                 Dispatcher.BeginInvoke(() =>
                 {
@@ -104,16 +104,16 @@ namespace MiniJi
         private void DoManipulationCompleted(object sender, ManipulationCompletedEventArgs e)
         {
             Panorama panorama;
-            bool started; //判断是否向右移动
+            bool movedRight; //判断是否向右移动
 
             panorama = sender as Panorama;
 
-            started = e.TotalManipulation.Translation.X > 0 ? true : false; //以起点为判断的基准点
+            movedRight = e.TotalManipulation.Translation.X > 0; //以起点为判断的基准点
 
             switch (_selectedIndex)
             {
                 case 1:
-                    if (started)
+                    if (movedRight)
                     {
                         panorama.DefaultItem = panorama.Items[1];   //避免滑动到某一个Item后再返回到原来的位置时，会丢失该Item的ListBox上下文菜单
                     }
@@ -126,7 +126,7 @@ namespace MiniJi
                     }
                     break;
                 case 2:
-                    if (!started)
+                    if (!movedRight)
                     {
                         panorama.DefaultItem = panorama.Items[2];
                     }

@@ -55,7 +55,7 @@ namespace MiniJi.DAL
                             dtend = dtstart.AddYears(1).AddDays(-1);
                             break;
                     }
-                    var m = from finalcia in db.FinanceAccountingModels
+                    var incomes = from finalcia in db.FinanceAccountingModels
                             join category in db.CategoryModels on
                             finalcia.CategoryID equals category.Id
                             where 
@@ -63,15 +63,15 @@ namespace MiniJi.DAL
                             finalcia.CreateTime >=dtstart &&
                             finalcia.CreateTime < dtend.AddDays(1)
                             select finalcia.Amount;
-                    if (m.Count() > 0)
+                    if (incomes.Count() > 0)
                     {
-                        model.IncomeAmount = m.Sum();
+                        model.IncomeAmount = incomes.Sum();
                     }
                     else
                     {
                         model.IncomeAmount = 0;
                     }
-                    var n = from finalcia in db.FinanceAccountingModels
+                    var expenses = from finalcia in db.FinanceAccountingModels
                             join category in db.CategoryModels on
                             finalcia.CategoryID equals category.Id
                             where 
@@ -79,9 +79,9 @@ namespace MiniJi.DAL
                             finalcia.CreateTime >=dtstart &&
                             finalcia.CreateTime < dtend.AddDays(1)
                             select finalcia.Amount;
-                    if (n.Count() > 0)
+                    if (expenses.Count() > 0)
                     {
-                        model.OutcomeAmount = n.Sum();
+                        model.OutcomeAmount = expenses.Sum();
                     }
                     else
                     {
@@ -123,14 +123,14 @@ namespace MiniJi.DAL
                 }
                 using (var db = new DBContext())
                 {
-                    var m = from bg in db.CategoryModels
+                    var budgets = from bg in db.CategoryModels
                             where
                             (Int32.Parse(dtstart.ToString("yyyyMM")) <= (bg.BudgetTime)
                             && Int32.Parse(dtend.ToString("yyyyMM")) >= (bg.BudgetTime)&&bg.Classification==1)
                             select bg.BudgetAmount;
-                    if (m.Count() > 0)
+                    if (budgets.Count() > 0)
                     {
-                        amount = m.Sum();
+                        amount = budgets.Sum();
                     }
                     else
                     {

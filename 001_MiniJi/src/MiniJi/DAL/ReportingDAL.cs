@@ -108,7 +108,7 @@ namespace MiniJi.DAL
 			Thread readThread = new Thread(() =>
 			{
 				ReadFromDataBase<ObservableCollection<AccountModel>>(GetAccount,
-				   GetGetReportSettingAccountFromDB);
+				   GetReportSettingAccountFromDB);
 			});
 			readThread.Start();
 		}
@@ -117,7 +117,7 @@ namespace MiniJi.DAL
 		/// 获取所有账户
 		/// </summary>
 		/// <returns></returns>
-		private ObservableCollection<AccountModel> GetGetReportSettingAccountFromDB()
+		private ObservableCollection<AccountModel> GetReportSettingAccountFromDB()
 		{
 			ObservableCollection<AccountModel> all = new ObservableCollection<AccountModel>();
 			try

@@ -165,20 +165,20 @@ namespace MiniJi.DAL
         {
             using (var dbCtx = new DBContext())
             {
-                var deleter = (from p in dbCtx.CategoryModels
+                var category = (from p in dbCtx.CategoryModels
                                where p.Id == item.Id
                                select p).FirstOrDefault();
 
-                deleter.Name = item.CateName;
-                deleter.Type = item.Type;
-                deleter.ParentCategoryID = item.ParentCategoryID;
-                deleter.Classification = item.Classification;
-                deleter.ImageUrl = item.ImageUrl;
-                deleter.BudgetAmount = item.BudgetAmount;
-                deleter.BudgetTime = item.BudgetTime;
-                deleter.Desc = item.Desc;
-                deleter.IsDefault = item.IsDefault;
-                deleter.CreateTime = item.CreateTime;
+                category.Name = item.CateName;
+                category.Type = item.Type;
+                category.ParentCategoryID = item.ParentCategoryID;
+                category.Classification = item.Classification;
+                category.ImageUrl = item.ImageUrl;
+                category.BudgetAmount = item.BudgetAmount;
+                category.BudgetTime = item.BudgetTime;
+                category.Desc = item.Desc;
+                category.IsDefault = item.IsDefault;
+                category.CreateTime = item.CreateTime;
 
                 dbCtx.SubmitChanges();
             }
@@ -194,20 +194,20 @@ namespace MiniJi.DAL
             {
                 foreach (var item in items)
                 {
-                    var deleter = (from p in dbCtx.CategoryModels
+                    var category = (from p in dbCtx.CategoryModels
                                    where p.Id == item.Id
                                    select p).FirstOrDefault();
 
-                    deleter.Name = item.CateName;
-                    deleter.Type = item.Type;
-                    deleter.ParentCategoryID = item.ParentCategoryID;
-                    deleter.Classification = item.Classification;
-                    deleter.ImageUrl = item.ImageUrl;
-                    deleter.BudgetAmount = item.BudgetAmount;
-                    deleter.BudgetTime = item.BudgetTime;
-                    deleter.Desc = item.Desc;
-                    deleter.IsDefault = item.IsDefault;
-                    deleter.CreateTime = item.CreateTime;
+                    category.Name = item.CateName;
+                    category.Type = item.Type;
+                    category.ParentCategoryID = item.ParentCategoryID;
+                    category.Classification = item.Classification;
+                    category.ImageUrl = item.ImageUrl;
+                    category.BudgetAmount = item.BudgetAmount;
+                    category.BudgetTime = item.BudgetTime;
+                    category.Desc = item.Desc;
+                    category.IsDefault = item.IsDefault;
+                    category.CreateTime = item.CreateTime;
                 }
 
                 dbCtx.SubmitChanges();
@@ -555,15 +555,15 @@ namespace MiniJi.DAL
         {
             using (var dbCtx = new DBContext())
             {
-                var deleter = (from p in dbCtx.AccountModels
+                var account = (from p in dbCtx.AccountModels
                                where p.Id == item.Id
                                select p).FirstOrDefault();
 
-                deleter.Name = item.Name;
-                deleter.AccountBalance = item.AccountBalance;
-                deleter.Desc = item.Desc;
-                deleter.IsDefault = item.IsDefault;
-                deleter.CreateTime = item.CreateTime;
+                account.Name = item.Name;
+                account.AccountBalance = item.AccountBalance;
+                account.Desc = item.Desc;
+                account.IsDefault = item.IsDefault;
+                account.CreateTime = item.CreateTime;
 
                 dbCtx.SubmitChanges();
             }
@@ -579,15 +579,15 @@ namespace MiniJi.DAL
             {
                 foreach (var item in items)
                 {
-                    var deleter = (from p in dbCtx.AccountModels
+                    var account = (from p in dbCtx.AccountModels
                                    where p.Id == item.Id
                                    select p).FirstOrDefault();
 
-                    deleter.Name = item.Name;
-                    deleter.AccountBalance = item.AccountBalance;
-                    deleter.Desc = item.Desc;
-                    deleter.IsDefault = item.IsDefault;
-                    deleter.CreateTime = item.CreateTime;
+                    account.Name = item.Name;
+                    account.AccountBalance = item.AccountBalance;
+                    account.Desc = item.Desc;
+                    account.IsDefault = item.IsDefault;
+                    account.CreateTime = item.CreateTime;
                 }
 
                 dbCtx.SubmitChanges();

@@ -105,11 +105,11 @@ namespace MiniJi.ViewModels
                             name.NameValue = InputScopeNameValue.Number;
                             scope.Names.Add(name);
 
-                            string info = this._ItemData[_ListBox.SelectedIndex].BudgetNum;
+                            string currentBudget = this._ItemData[_ListBox.SelectedIndex].BudgetNum;
                             InputBox.Show(I18N.BudgetModify,
-                                I18N.btnConfirm, I18N.btnCancel, scope, info, (btnName, info1) =>
+                                I18N.btnConfirm, I18N.btnCancel, scope, currentBudget, (btnName, info) =>
                                 {
-                                    GetInfo(btnName, info1);
+                                    GetInfo(btnName, info);
                                 });
                         }
                     }));
@@ -229,11 +229,11 @@ namespace MiniJi.ViewModels
                         InputScopeName name = new InputScopeName();
                         name.NameValue = InputScopeNameValue.Number;
                         scope.Names.Add(name);
-                        string info = BudgetSecAll;
+                        string currentBudget = BudgetSecAll;
                         InputBox.Show(I18N.BudgetModify,
-                            I18N.btnConfirm, I18N.btnCancel, scope, info, (btnName, info1) =>
+                            I18N.btnConfirm, I18N.btnCancel, scope, currentBudget, (btnName, info) =>
                             {
-                                InputBudget(btnName, info1);
+                                InputBudget(btnName, info);
                             });
                     }));
             }

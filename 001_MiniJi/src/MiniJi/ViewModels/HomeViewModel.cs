@@ -77,9 +77,9 @@ namespace MiniJi.ViewModels
         {
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<double>(scale, "token_clearAnimation");
         }
-        private void BeginColorAnimation(bool a)
+        private void BeginColorAnimation(bool showWarning)
         {
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<bool>(a, "token_showwarningAni");
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<bool>(showWarning, "token_showwarningAni");
         }
         #endregion Build-In Methods
 
@@ -238,13 +238,13 @@ namespace MiniJi.ViewModels
                 {
                     BudgetItemsModel BudgetItemsTemp = new BudgetItemsModel();
                     BudgetItemsTemp = result as BudgetItemsModel;
-                    decimal yuPercent = decimal.Parse(BudgetItemsTemp.BudgetNum);
-                    decimal yu = yuPercent - _ThisMonthExpend;
+                    decimal budgetTotal = decimal.Parse(BudgetItemsTemp.BudgetNum);
+                    decimal yu = budgetTotal - _ThisMonthExpend;
 
                     double yuPercentParam;
                     if (yu > 0)
                     {
-                        yuPercentParam = (double)(yu / yuPercent);
+                        yuPercentParam = (double)(yu / budgetTotal);
                         if (yuPercentParam < 0.03)
                         {
                             yuPercentParam = 0.03;

@@ -20,9 +20,9 @@ namespace MiniJi.Views
                 {
                     DoBudgetBalanceAnimation(scale);
                 });
-            Messenger.Default.Register<bool>(this, "token_showwarningAni", (a) =>
+            Messenger.Default.Register<bool>(this, "token_showwarningAni", (showWarning) =>
             {
-                DoWarningIconDispalyAnimation(a);
+                DoWarningIconDispalyAnimation(showWarning);
             });
             Messenger.Default.Register<double>(this, "token_clearAnimation", (scale) =>
             {
@@ -69,7 +69,7 @@ namespace MiniJi.Views
             sb.Begin();
         }
 
-        private void DoWarningIconDispalyAnimation(bool a)
+        private void DoWarningIconDispalyAnimation(bool showWarning)
         {
             Storyboard sb = new Storyboard();
             ColorAnimationUsingKeyFrames animation = new ColorAnimationUsingKeyFrames();
@@ -78,7 +78,7 @@ namespace MiniJi.Views
             keyfram0.Value = Color.FromArgb(255, 32, 167, 212);
 
             EasingColorKeyFrame keyfram1 = new EasingColorKeyFrame();
-            if (a)
+            if (showWarning)
             {
                 keyfram1.KeyTime = new System.TimeSpan(0, 0, 0, 2);
                 keyfram1.Value = Color.FromArgb(255, 167, 25, 11);

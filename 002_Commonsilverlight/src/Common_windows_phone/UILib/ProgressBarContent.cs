@@ -34,7 +34,7 @@ namespace MiniJi.Common.UILib
             progress.Foreground = color;
         }
 
-        public void IsDisApplicationBar(bool IsDisable)
+        public void IsDisApplicationBar(bool isEnabled)
         {
             if (_frame == null)
                 return;
@@ -43,12 +43,12 @@ namespace MiniJi.Common.UILib
             {
                 foreach (ApplicationBarIconButton button in _currentPage.ApplicationBar.Buttons)
                 {
-                    button.IsEnabled = IsDisable;
+                    button.IsEnabled = isEnabled;
                 }
 
                 foreach (ApplicationBarMenuItem item in _currentPage.ApplicationBar.MenuItems)
                 {
-                    item.IsEnabled = IsDisable;
+                    item.IsEnabled = isEnabled;
                 }
             }
         }

@@ -67,13 +67,13 @@ namespace MiniJi.Models.SettingModel
 
         public DateTime CreateTime { get; set; }
 
-        private bool _hasMultipleMessages;
+        private bool _hasSingleMessage;
         public bool HasSingleMessage
         {
-            get { return _hasMultipleMessages; }
+            get { return _hasSingleMessage; }
             set
             {
-                _hasMultipleMessages = value;
+                _hasSingleMessage = value;
                 NotifyPropertyChanged("HasSingleMessage");
             }
         }
@@ -81,17 +81,17 @@ namespace MiniJi.Models.SettingModel
         protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);
-            HasSingleMessage = Items.Count > 1 ? false : true;
+            HasSingleMessage = Items.Count <= 1;
         }
 
         /// <summary>
         /// Property Changed
         /// </summary>
-        private PropertyChangedEventHandler propertyChangedEventHandlerObj;
+        private PropertyChangedEventHandler _propertyChanged;
         public event PropertyChangedEventHandler PropertyChanged
         {
-            add { propertyChangedEventHandlerObj += value; }
-            remove { propertyChangedEventHandlerObj -= value; }
+            add { _propertyChanged += value; }
+            remove { _propertyChanged -= value; }
         }
 
         /// <summary>
@@ -100,9 +100,9 @@ namespace MiniJi.Models.SettingModel
         /// <param name="propertyName">PropertyName</param>
         private void NotifyPropertyChanged(String propertyName)
         {
-            if (null != propertyChangedEventHandlerObj)
+            if (null != _propertyChanged)
             {
-                propertyChangedEventHandlerObj(this, new PropertyChangedEventArgs(propertyName));
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -292,15 +292,15 @@ namespace MiniJi.ViewModels.NewRecordViewModel
                 
                 List<KeyValueModel> accounts = (List<KeyValueModel>)result;
                 Accounts.Clear();
-                foreach (KeyValueModel a in accounts)
+                foreach (KeyValueModel account in accounts)
                 {
-                    Accounts.Add(a);
+                    Accounts.Add(account);
                     //设置默认账户
-                    if(a.IsDefault)
+                    if(account.IsDefault)
                     {
-                        SelcetAccount = a;
-                        SelcetIncomeAccount = a;
-                        SelcetExpensAccount = a;
+                        SelcetAccount = account;
+                        SelcetIncomeAccount = account;
+                        SelcetExpensAccount = account;
                     }
                 }
              }

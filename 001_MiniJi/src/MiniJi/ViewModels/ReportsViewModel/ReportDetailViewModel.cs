@@ -49,7 +49,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
                 CategoryName = report.CategoryName;//分类名
                 if (report.Children.Count != 0)
                 {
-                    var report1 = from reports in report.Children
+                    var records = from reports in report.Children
                                   select new ReportingModel
                                   {
                                       CategoryId=reports.CategoryId,
@@ -67,17 +67,17 @@ namespace MiniJi.ViewModels.ReportsViewModel
                                       ParentCategoryID = reports.ParentCategoryID,
                                       Key = reports.CreateDate.Year + "年" + reports.CreateDate.Month + "月" + reports.CreateDate.Day + "日"
                                   };//重组记录添加字段
-                    if (report1.Any())
+                    if (records.Any())
                     {
-                        var sub = from s in report1.ToList()
+                        var groups = from s in records.ToList()
                                   group s by s.Key;
-                        SubReportModel sub2;
-                        foreach (var item in sub)
+                        SubReportModel subReport;
+                        foreach (var item in groups)
                         {
-                            sub2 = new SubReportModel();
-                            sub2.DataTime = item.Key;
-                            sub2.AddRange(item.ToArray());//添加数量
-                            sourceitem.SubReport.Add(sub2);
+                            subReport = new SubReportModel();
+                            subReport.DataTime = item.Key;
+                            subReport.AddRange(item.ToArray());//添加数量
+                            sourceitem.SubReport.Add(subReport);
                         }
                     }
                 }
@@ -157,14 +157,14 @@ namespace MiniJi.ViewModels.ReportsViewModel
         {
             if (!bIsFirst)//非第一次
             {
-                ObservableCollection<SubReportModel> sub = new ObservableCollection<SubReportModel>();
+                ObservableCollection<SubReportModel> subReports = new ObservableCollection<SubReportModel>();
                 if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))//判断是否存在，加载数据源
                 {
                     var report = PhoneApplicationService.Current.State["SubReport"] as ReportingModel;
                     CategoryName = report.CategoryName;//获取到上一级传递过来的参数（分类名）
                     if (report.Children.Count != 0)
                     {
-                        var report1 = from reports in report.Children
+                        var records = from reports in report.Children
                                       select new ReportingModel
                                       {
                                           CategoryId = reports.CategoryId,
@@ -182,21 +182,21 @@ namespace MiniJi.ViewModels.ReportsViewModel
                                           ParentCategoryID = reports.ParentCategoryID,
                                           Key = reports.CreateDate.Year + "年" + reports.CreateDate.Month + "月" + reports.CreateDate.Day + "日"
                                       };//重组记录添加字段
-                        if (report1.Any())
+                        if (records.Any())
                         {
-                            var sub1 = from s in report1.ToList()
+                            var groups = from s in records.ToList()
                                        group s by s.Key;
-                            SubReportModel lhd;
-                            foreach (var item in sub1)
+                            SubReportModel subReport;
+                            foreach (var item in groups)
                             {
-                                lhd = new SubReportModel();
-                                lhd.DataTime = item.Key;
-                                lhd.AddRange(item.ToArray());//添加数量
-                                sub.Add(lhd);
+                                subReport = new SubReportModel();
+                                subReport.DataTime = item.Key;
+                                subReport.AddRange(item.ToArray());//添加数量
+                                subReports.Add(subReport);
                             }
                         }
                     }
-                    sourceitem.SubReport = sub;
+                    sourceitem.SubReport = subReports;
                 }
             }
             else

@@ -81,18 +81,18 @@ namespace MiniJi.ViewModels.TurnoverFloder
             }
         }
 
-        private ICommand grid_ManipulationCompleted;
-        public ICommand Grid_ManipulationCompleted
+        private ICommand _showDetailCommand;
+        public ICommand ShowDetailCommand
         {
             get
             {
-                return grid_ManipulationCompleted ?? (grid_ManipulationCompleted = new RelayCommand<object>(LongListSelectionChanged));
+                return _showDetailCommand ?? (_showDetailCommand = new RelayCommand<object>(DoShowDetail));
             }
         }
 
-        private void LongListSelectionChanged(object e)
+        private void DoShowDetail(object item)
         {
-            PerTurnoverDetails selectItem = e as PerTurnoverDetails;
+            PerTurnoverDetails selectItem = item as PerTurnoverDetails;
             if (selectItem != null)
             {
 
@@ -229,22 +229,22 @@ namespace MiniJi.ViewModels.TurnoverFloder
             {
                 case "GetCategoryType":
 
-                    List<KeyValueModel> kvmList = result as List<KeyValueModel>;
+                    List<KeyValueModel> categoryList = result as List<KeyValueModel>;
 
-                    if (kvmList != null)
+                    if (categoryList != null)
                     {
                         Param.Type.Clear();
 
                         this.AllCategoryItems.Clear();
                         this.CategorySelectItems.Clear();
 
-                        this.AllCategoryItems.AddRange(kvmList);
-                        this.TypeNum =kvmList.Count;
+                        this.AllCategoryItems.AddRange(categoryList);
+                        this.TypeNum =categoryList.Count;
 
                         #region"过滤数据"
-                        kvmList =kvmList.Where(n => n.Type != 3).ToList();
+                        categoryList =categoryList.Where(n => n.Type != 3).ToList();
                         #endregion
-                        foreach (KeyValueModel kvm in kvmList)
+                        foreach (KeyValueModel kvm in categoryList)
                         {
                             this.CategorySelectItems.Add(kvm);
                             foreach (KeyValueModel kvms in kvm.ChildrenList)
@@ -259,16 +259,16 @@ namespace MiniJi.ViewModels.TurnoverFloder
                     break;
                 case "GetAccount":
 
-                    List<KeyValueModel> kvmList1 = result as List<KeyValueModel>;
-                    if (kvmList1 != null)
+                    List<KeyValueModel> accountList = result as List<KeyValueModel>;
+                    if (accountList != null)
                     {
-                        AccountNum = kvmList1.Count;
+                        AccountNum = accountList.Count;
                         Param.Account.Clear();
 
                         this.AllAccountItems.Clear();
                         this.AccountSelelctItems.Clear();
 
-                        foreach (KeyValueModel kvm in kvmList1)
+                        foreach (KeyValueModel kvm in accountList)
                         {
                             this.AccountSelelctItems.Add(kvm);
                             this.AllAccountItems.Add(kvm);

@@ -783,10 +783,10 @@ namespace MiniJi.Views.Common
             //判断输入的光标在金额文本框的位置
             int location = AmountTextBox.SelectionStart;
             //获取光标左侧的文字
-            string rightValue = AmountTextBox.Text.Substring(0, location);
+            string leftValue = AmountTextBox.Text.Substring(0, location);
 
             //小数点后面的值
-            if (rightValue.Contains("."))
+            if (leftValue.Contains("."))
             {
                 int locationB = AmountTextBox.Text.IndexOf('.');
                 //取得小数点后面的值
@@ -797,7 +797,7 @@ namespace MiniJi.Views.Common
                     return false;
                 }
             }
-            else if (rightValue.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0
+            else if (leftValue.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0
                 && e.Key >= Key.D0 && e.Key <= Key.D9)//整数位数为0并且当前输入值为数字
             {
                 //取左侧的无效的"0"之后的值

@@ -11,13 +11,13 @@ namespace MiniJi.Views.NewRecordView
             Messenger.Default.Register<bool>(this, "IsAccountSelectionCompleted", (IsGoback) =>
             {
                 if (IsGoback)
-                    CategorySelected();
+                    AccountSelected();
             });
         }
 
 
 
-        public void CategorySelected()
+        public void AccountSelected()
         {
             if (NavigationService.CanGoBack)
                 NavigationService.GoBack();
