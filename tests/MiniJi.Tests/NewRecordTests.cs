@@ -40,7 +40,7 @@ namespace MiniJi.Tests
             AppHost.WaitFor(() => vm.Accounts.Count == 2 && vm.CategoryTransID != 0, "the accounts and the transfer category");
 
             var dal = new AddNewRecordDAL();
-            ((IDataBaseOperater)dal).Register(this);
+            dal.Register(this);
             dal.GetCategoryType();
             AppHost.WaitFor(() => _categoryTypes != null, "the categories");
             KeyValueModel Default(int type) => _categoryTypes.Where(c => c.Type == type).SelectMany(c => c.ChildrenList).Single(s => s.IsDefault);

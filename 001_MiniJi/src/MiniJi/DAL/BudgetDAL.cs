@@ -37,7 +37,7 @@ namespace MiniJi.DAL
             {
                 CategoryModel catgory = dbContext.CategoryModels.Where(p => p.Id == item.Id).FirstOrDefault();
                 catgory.BudgetAmount = item.BudgetNum.Equals(string.Empty)
-                        ? new decimal()
+                        ? 0m
                         : MathScale(item.BudgetNum);
                 dbContext.SubmitChanges();
             }
@@ -58,7 +58,7 @@ namespace MiniJi.DAL
                         if (item.Id == catgory.Id)
                         {
                             catgory.BudgetAmount = item.BudgetNum.Equals(string.Empty)
-                                ? new decimal()
+                                ? 0m
                                 : MathScale(item.BudgetNum);
                         }
                     }
@@ -134,7 +134,7 @@ namespace MiniJi.DAL
             {
                 return 0.00m;
             }
-            return Math.Round(Convert.ToDecimal(data), 2);
+            return Math.Round(data.Value, 2);
         }
     }
 }

@@ -207,7 +207,7 @@ namespace MiniJi.DAL
         {
             if (data == null)
                 return 0.00M;
-            return Math.Round(Convert.ToDecimal(data), 2);
+            return Math.Round(data.Value, 2);
         }
     }
 }

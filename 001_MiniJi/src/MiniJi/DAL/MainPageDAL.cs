@@ -143,7 +143,7 @@ namespace MiniJi.DAL
         DateTime dt
         )
         {
-            int weeknow = Convert.ToInt32(dt.DayOfWeek.ToString("d"));//指示 DateTime当前是星期几0-6
+            int weeknow = (int)dt.DayOfWeek;//指示 DateTime当前是星期几0-6
             if (weeknow == 0)
             {
                 weeknow = 7;
@@ -170,8 +170,7 @@ namespace MiniJi.DAL
             DateTime startMonth
             )
         {
-            DateTime dt = startMonth.AddMonths(1).AddDays(-1);
-            return dt.Date;
+            return startMonth.AddMonths(1).AddDays(-1).Date;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace MiniJi.ViewModels
         public BudgetViewModel()
         {
             //Observer
-            ((IDataBaseOperater)_budgetDal).Register(this);
+            _budgetDal.Register(this);
             Messenger.Default.Send<bool>(true, "token_progressbar");
         }
 
@@ -128,8 +128,8 @@ namespace MiniJi.ViewModels
 
                 if (_ListBox.SelectedIndex > -1 && btnName.CompareTo("OK") == 0)
                 {
-                    decimal decSencBudgetTotal = new decimal(0);
-                    decimal decFirBudgetTotal = new decimal(0);
+                    decimal decSencBudgetTotal = 0m;
+                    decimal decFirBudgetTotal = 0m;
                     BudgetItemsModel model = new BudgetItemsModel();
                     model = _budgetDal.GetCategoryBudgetTotal();
 
@@ -250,8 +250,8 @@ namespace MiniJi.ViewModels
                 }
                 if (null != _ItemData && btnName.CompareTo("OK") == 0)
                 {
-                    decimal decSencBudgetTotal = new decimal(0);
-                    decimal decFirBudgetTotal = new decimal(0);
+                    decimal decSencBudgetTotal = 0m;
+                    decimal decFirBudgetTotal = 0m;
                     BudgetItemsModel model = new BudgetItemsModel();
                     model = _budgetDal.GetCategoryBudgetTotal();
 
@@ -284,19 +284,17 @@ namespace MiniJi.ViewModels
                         ViewModelLocator.Instance.BudgetsVM.BudgetAll = Convert.ToString(decFirBudgetTotal);
                         BudgetSecAll = budgetSecAdd.ToString("0.00");
 
-                        BudgetItemsModel Item = new BudgetItemsModel();
                         _Data.BudgetNum = info;
                         _budgetDal.UpdateCategory(_Data);
 
                         //******保存总预算
-                        _budgetDal.UpdateBudgetTotal(Convert.ToDecimal(decFirBudgetTotal));
+                        _budgetDal.UpdateBudgetTotal(decFirBudgetTotal);
                     }
                     else
                     {
                         decimal BudgetSecAdd = Convert.ToDecimal(info);
                         BudgetSecAll = BudgetSecAdd.ToString("0.00");
 
-                        BudgetItemsModel Item = new BudgetItemsModel();
                         _Data.BudgetNum = info;
                         _budgetDal.UpdateCategory(_Data);
 

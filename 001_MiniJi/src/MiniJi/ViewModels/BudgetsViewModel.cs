@@ -78,7 +78,7 @@ namespace MiniJi.ViewModels
                        ?? (_MouseLeftBtnUp = new RelayCommand<ListBox>(
                                                  budgetList =>
                                                  {
-                                                     _ListBox = budgetList as ListBox;
+                                                     _ListBox = budgetList;
                                                      if (_ListBox.SelectedIndex > -1)
                                                      {
                                                          if (PhoneApplicationService.Current.State.ContainsKey("ItemData"))
@@ -132,7 +132,7 @@ namespace MiniJi.ViewModels
                 {
                     ////验证 总预算 是否小于 分预算的总和
                     
-                    Decimal val = new Decimal(0);
+                    Decimal val = 0m;
                     foreach (BudgetItemsModel budgetItem in _ItemData)
                     {
                         val = val + Convert.ToDecimal(budgetItem.BudgetNum);
@@ -228,8 +228,7 @@ namespace MiniJi.ViewModels
         private bool RegexValidate(string regexString, string validateString)
         {
             Regex regex = new Regex(regexString);
-            bool validate = regex.IsMatch(validateString.Trim());
-            return validate;
+            return regex.IsMatch(validateString.Trim());
         }
     }
 }

@@ -102,14 +102,11 @@ namespace MiniJi.ViewModels
             string sReturn = "";
             DateTime dtTemp = new DateTime();
             dtTemp = DateTime.Now;
-            int iDateMonth = dtTemp.Month;
-            int iDateYear = dtTemp.Year;
             int iWeek = (int)dtTemp.DayOfWeek;
             if (iWeek == 0)
             {
                 iWeek = 7;
             }
-            int iDateDay = dtTemp.Day;
             DateTime dtBegin = dtTemp.AddDays(-(iWeek - 1));
             DateTime dtEnd = dtBegin.AddDays(6);
             sReturn = dtBegin.ToString("MM-dd") + "~" + dtEnd.ToString("MM-dd");
@@ -162,8 +159,7 @@ namespace MiniJi.ViewModels
             homePageProperty.sTodayFullDate = getDateOfNow();
             homePageProperty.sDateAreaOfWeek = getDateAreaThisWeek();
             homePageProperty.sDateAreaOfMonth = getDateAreaThisMonth();
-            FlagsDateType type = FlagsDateType.Day;
-            mainPageDAL.GetAmountByDate(type);
+            mainPageDAL.GetAmountByDate(FlagsDateType.Day);
 
         }
 
@@ -209,15 +205,13 @@ namespace MiniJi.ViewModels
                         case FlagsDateType.Day:
                             homePageProperty.sDayExpendMoney = "-" + I18N.MoneyMark + string.Format("{0:F2}", Convert.ToDouble(mainPageModel.OutcomeAmount));
                             homePageProperty.sDayIncomeMoney = "+" + I18N.MoneyMark + string.Format("{0:F2}", Convert.ToDouble(mainPageModel.IncomeAmount));
-                            FlagsDateType type = FlagsDateType.Week;
-                            mainPageDAL.GetAmountByDate(type);
+                            mainPageDAL.GetAmountByDate(FlagsDateType.Week);
                             break;
                         case FlagsDateType.Week:
 
                             homePageProperty.sWeekExpendMoney = "-" + I18N.MoneyMark + string.Format("{0:F2}", Convert.ToDouble(mainPageModel.OutcomeAmount));
                             homePageProperty.sWeekIncomeMoney = "+" + I18N.MoneyMark + string.Format("{0:F2}", Convert.ToDouble(mainPageModel.IncomeAmount));
-                            FlagsDateType type1 = FlagsDateType.Month;
-                            mainPageDAL.GetAmountByDate(type1);
+                            mainPageDAL.GetAmountByDate(FlagsDateType.Month);
                             break;
                         case FlagsDateType.Month:
                             homePageProperty.sMonthExpendMoney = "-" + I18N.MoneyMark + string.Format("{0:F2}", Convert.ToDouble(mainPageModel.OutcomeAmount));

@@ -707,7 +707,7 @@ namespace MiniJi.ViewModels
         //建構式
         public IncomeCateSettingViewModel()
         {
-            (_DAL as IDataBaseOperater).Register(this);
+            _DAL.Register(this);
         }
 
         public void Notify(string callbackType, Object result)

@@ -40,7 +40,7 @@ namespace MiniJi.ViewModels.NewRecordViewModel
         #region Constructors and Finalizer
         public AddNewRecordViewModel()
         {
-            ((IDataBaseOperater)addnewrecordDal).Register(this);
+            addnewrecordDal.Register(this);
         }
         #endregion
 

@@ -47,7 +47,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
             AccountSelelctItems = new List<int>();
             Categories = new ObservableCollection<CategoryMessage>();
             Accounts = new ObservableCollection<AccountMessage>();
-            ((IDataBaseOperater)_reportDAL).Register(this);
+            _reportDAL.Register(this);
             ReportType = 1;
             IncomeOrExpenseFlag = 0;
             StartDateTime = new DateTime(DateTime.Now.Year,1,1);
@@ -135,8 +135,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -180,8 +178,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -225,8 +221,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -271,8 +265,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -318,8 +310,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -364,8 +354,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -410,8 +398,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -455,8 +441,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                             }
                             else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                             {
-                                int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                                 PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                             }
                             else
@@ -500,8 +484,6 @@ namespace MiniJi.ViewModels.ReportsViewModel
                         }
                         else if (PhoneApplicationService.Current.State.ContainsKey("SubReport"))
                         {
-                            int count = ViewModelLocator.Instance.ReportFormsVM.Reports.Count;
-
                             PhoneApplicationService.Current.State["SubReport"] = ViewModelLocator.Instance.ReportFormsVM.Reports[index];
                         }else{ 
                             PhoneApplicationService.Current.State.Add("SubReport", ViewModelLocator.Instance.ReportFormsVM.Reports[index]);

@@ -17,7 +17,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
         {
             Categories = new ObservableCollection<CategoryMessage>();
             Accounts = new ObservableCollection<AccountMessage>();
-            ((IDataBaseOperater)_reportDAL).Register(this);
+            _reportDAL.Register(this);
             _reportDAL.GetReportSettingCategory();
             _reportDAL.GetReportSettingAccount();
 

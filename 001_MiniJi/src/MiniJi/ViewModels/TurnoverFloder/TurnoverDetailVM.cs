@@ -84,7 +84,6 @@ namespace MiniJi.ViewModels.TurnoverFloder
 
 
 
-            KeyValueModel Keymodel = new KeyValueModel();
             if (1 == Detail.Type)
             {
                 TitleText = I18N.Turnover_EditIncome;
@@ -297,8 +296,6 @@ namespace MiniJi.ViewModels.TurnoverFloder
 
                 Messenger.Default.Send(false, "token_goback");
             }
-
-            return;
         }
     }
 }

@@ -621,7 +621,7 @@ namespace MiniJi.Views.Common
         public RecordControl()
         {
             InitializeComponent();
-            ((IDataBaseOperater)addnewrecordDal).Register(this);
+            addnewrecordDal.Register(this);
 
             this.IncomeCategories = new ObservableCollection<Category>();
             this.ExpendCategories = new ObservableCollection<Category>();

@@ -16,7 +16,7 @@ namespace MiniJi.Views.Report
         public ReportForms()
         {
             InitializeComponent();
-            ((ApplicationBarIconButton)(base.ApplicationBar.Buttons[0])).Text = I18N.Report_SetButton;
+            ((ApplicationBarIconButton)ApplicationBar.Buttons[0]).Text = I18N.Report_SetButton;
             this.Loaded += new RoutedEventHandler(ReportForms_Loaded);
         }
 

@@ -64,7 +64,7 @@ namespace MiniJi.Views
             this.ClearAccountData();
 
             MenuItem menu = sender as MenuItem;
-            ViewModelLocator.Instance.AccountSettingVM.AccountModel = (sender as MenuItem).Tag as AccountSettingModel;
+            ViewModelLocator.Instance.AccountSettingVM.AccountModel = menu.Tag as AccountSettingModel;
             txtName.Text = ViewModelLocator.Instance.AccountSettingVM.AccountModel.Name;
             txtMoney.Text = ViewModelLocator.Instance.AccountSettingVM.AccountModel.AccountBalance.ToString();
             txtDesc.Text = ViewModelLocator.Instance.AccountSettingVM.AccountModel.Desc.ToString();
@@ -103,7 +103,7 @@ namespace MiniJi.Views
         void DeleteCommand(object sender, System.EventArgs e)
         {
             MenuItem menu = sender as MenuItem;
-            ViewModelLocator.Instance.AccountSettingVM.AccountModel = (sender as MenuItem).Tag as AccountSettingModel;
+            ViewModelLocator.Instance.AccountSettingVM.AccountModel = menu.Tag as AccountSettingModel;
             ViewModelLocator.Instance.AccountSettingVM.DeleteCommand.Execute(null);
         }
 
@@ -179,7 +179,7 @@ namespace MiniJi.Views
         private void menuDefault_Click(object sender, RoutedEventArgs e)
         {
             MenuItem menu = sender as MenuItem;
-            ViewModelLocator.Instance.AccountSettingVM.AccountModel = (sender as MenuItem).Tag as AccountSettingModel;
+            ViewModelLocator.Instance.AccountSettingVM.AccountModel = menu.Tag as AccountSettingModel;
             ViewModelLocator.Instance.AccountSettingVM.SetDefault.Execute(null);
         }
 
