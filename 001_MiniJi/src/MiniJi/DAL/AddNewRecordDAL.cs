@@ -6,6 +6,7 @@ using MiniJi.Common.AsynDataObservable;
 using MiniJi.DataBase;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -98,7 +99,7 @@ namespace MiniJi.DAL
                 List<CategoryModel> all = db.CategoryModels.ToList();
                 //预算总金额(Classification 0)不是分类
                 return (from c in all
-                        where c.Classification == 1
+                        where c.Classification == (int)CategoryClass.FirstClassMenu
                         select new KeyValueModel()
                         {
                             Key = c.Id,

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using MiniJi.Models.BudgetModel;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -29,7 +30,7 @@ namespace MiniJi.DAL
         public ObservableCollection<BudgetItemsModel> GetCategoryBudget(bool isTree)
         {
             BudgetNewDAL budgetNewDAL = new BudgetNewDAL();
-            List<BudgetItemsModel> tempData = budgetNewDAL.GetCategoryBudgetByLevel(1).Concat(budgetNewDAL.GetCategoryBudgetByLevel(2)).ToList();
+            List<BudgetItemsModel> tempData = budgetNewDAL.GetCategoryBudgetByLevel((int)CategoryClass.FirstClassMenu).Concat(budgetNewDAL.GetCategoryBudgetByLevel(2)).ToList();
             if (!isTree)
             {
                 return new ObservableCollection<BudgetItemsModel>(tempData);

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using MiniJi.DataBase;
 using MiniJi.Models.BudgetModel;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -42,7 +43,7 @@ namespace MiniJi.DAL
             using (var context = new DataBase.DBContext.DBContext())
             {
                 DateTime monthStart = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-                List<CategoryModel> categories = context.CategoryModels.Where(c => c.Type == 2).ToList();
+                List<CategoryModel> categories = context.CategoryModels.Where(c => c.Type == (int)EnumKindOfCategory.Expend).ToList();
                 Dictionary<int, decimal> spent = (from f in context.FinanceAccountingModels
                                                   where f.CreateTime >= monthStart && f.CreateTime < monthStart.AddMonths(1)
                                                   group f by f.CategoryID into g

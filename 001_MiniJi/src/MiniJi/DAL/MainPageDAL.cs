@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MiniJi.DataBase;
 using System.Threading;
+using MiniJi.Models.SettingModel;
 namespace MiniJi.DAL
 {
     public class MainPageDAL : DataBaseOperater
@@ -59,7 +60,7 @@ namespace MiniJi.DAL
                             join category in db.CategoryModels on
                             finalcia.CategoryID equals category.Id
                             where 
-                            category.Type==1&&
+                            category.Type==(int)EnumKindOfCategory.Income&&
                             finalcia.CreateTime >=dtstart &&
                             finalcia.CreateTime < dtend.AddDays(1)
                             select finalcia.Amount;
@@ -75,7 +76,7 @@ namespace MiniJi.DAL
                             join category in db.CategoryModels on
                             finalcia.CategoryID equals category.Id
                             where 
-                            category.Type==2&&
+                            category.Type==(int)EnumKindOfCategory.Expend&&
                             finalcia.CreateTime >=dtstart &&
                             finalcia.CreateTime < dtend.AddDays(1)
                             select finalcia.Amount;
@@ -126,7 +127,7 @@ namespace MiniJi.DAL
                     var budgets = from bg in db.CategoryModels
                             where
                             (Int32.Parse(dtstart.ToString("yyyyMM")) <= (bg.BudgetTime)
-                            && Int32.Parse(dtend.ToString("yyyyMM")) >= (bg.BudgetTime)&&bg.Classification==1)
+                            && Int32.Parse(dtend.ToString("yyyyMM")) >= (bg.BudgetTime)&&bg.Classification==(int)CategoryClass.FirstClassMenu)
                             select bg.BudgetAmount;
                     if (budgets.Count() > 0)
                     {

@@ -7,6 +7,7 @@ using MiniJi.DataBase.DBContext;
 using MiniJi.DataBase;
 using MiniJi.Models;
 using MiniJi.Models.ReportModel;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -89,7 +90,7 @@ namespace MiniJi.DAL
 				using (DBContext context = new DBContext())
 				{
 					var cate = from c in context.CategoryModels
-							   where c.Classification == 1//一级类别
+							   where c.Classification == (int)CategoryClass.FirstClassMenu//一级类别
 							   select c;
 					all = new ObservableCollection<CategoryModel>(cate);
 				}

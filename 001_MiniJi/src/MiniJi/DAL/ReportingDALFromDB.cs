@@ -5,6 +5,7 @@ using System.Linq;
 using MiniJi.DataBase;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models.ReportModel;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -19,7 +20,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByCategoryPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Expend, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 
 		/// <summary>
@@ -27,7 +28,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByCategoryIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Income, r => new ReportingModel() { CategoryId = r.ParentCategoryID, CategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 		#endregion
 
@@ -37,7 +38,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportBySecondCategoryPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Expend, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 
 		/// <summary>
@@ -45,7 +46,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportBySecondCategoryIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Income, r => new ReportingModel() { CategoryId = r.CategoryId, CategoryName = r.CategoryName, ParentCategoryID = r.ParentCategoryID, ParentCategoryName = r.ParentCategoryName, ImageUrl = r.ImageUrl });
 		}
 		#endregion
 
@@ -55,7 +56,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReporyByAccountExpenditureFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Expend, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
 		}
 
 		/// <summary>
@@ -63,7 +64,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByAccountIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Income, r => new ReportingModel() { CategoryId = r.AccountID, CategoryName = r.AccountName, AccountID = r.AccountID, AccountName = r.AccountName });
 		}
 		#endregion
 
@@ -73,7 +74,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByIncomeFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 1, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Income, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
 		}
 
 		/// <summary>
@@ -81,7 +82,7 @@ namespace MiniJi.DAL
 		/// </summary>
 		private ObservableCollection<ReportingModel> GetReportByPaymentFromDB(ReportingSettingModel setting)
 		{
-			return GetReportFromDB(setting, 2, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
+			return GetReportFromDB(setting, (int)EnumKindOfCategory.Expend, r => new ReportingModel() { CategoryId = r.CreateDate.Year * 100 + r.CreateDate.Month, CategoryName = r.CreateDate.Year + "年" + r.CreateDate.Month + "月" });
 		}
 		#endregion
 
@@ -106,7 +107,7 @@ namespace MiniJi.DAL
 								  where categories.ContainsKey(f.CategoryID) && categories[f.CategoryID].Type == type
 								  let category = categories[f.CategoryID]
 								  let parent = categories.ContainsKey(category.ParentCategoryID) ? categories[category.ParentCategoryID] : category
-								  let accountId = type == 1 ? f.IncomeAccount : f.ExpenditureAccount
+								  let accountId = type == (int)EnumKindOfCategory.Income ? f.IncomeAccount : f.ExpenditureAccount
 								  where f.CreateTime >= setting.BeginTime.Date && f.CreateTime < setting.EndTime.Date.AddDays(1)
 								  && setting.CategoryList.Contains(parent.Id)
 								  && setting.AccountList.Contains(accountId)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MiniJi.DataBase.DBContext;
 using MiniJi.Models;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.DAL
 {
@@ -50,8 +51,8 @@ namespace MiniJi.DAL
                     TurnoverModel model = new TurnoverModel();
                     model.DataTime = day.Key.ToString("yyyy-MM-dd");
                     model.AddRange(day);
-                    model.IncomeAmount = day.Where(d => d.Type == 1).Sum(d => d.DetailsAmount);
-                    model.ExpensesAmount = day.Where(d => d.Type == 2).Sum(d => d.DetailsAmount);
+                    model.IncomeAmount = day.Where(d => d.Type == (int)EnumKindOfCategory.Income).Sum(d => d.DetailsAmount);
+                    model.ExpensesAmount = day.Where(d => d.Type == (int)EnumKindOfCategory.Expend).Sum(d => d.DetailsAmount);
                     result.Add(model);
                 }
                 return result;

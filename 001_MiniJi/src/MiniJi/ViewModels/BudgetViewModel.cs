@@ -19,6 +19,7 @@ using System.Text.RegularExpressions;
 
 using System.Windows.Threading;
 using System.Windows.Input;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.ViewModels
 {
@@ -134,7 +135,7 @@ namespace MiniJi.ViewModels
                     model = _budgetDal.GetCategoryBudgetTotal();
 
                     ObservableCollection<BudgetItemsModel> ModelFir = new ObservableCollection<BudgetItemsModel>();
-                    ModelFir = _budgetDal.GetCategoryBudgetByLevel(1);//大类别预算
+                    ModelFir = _budgetDal.GetCategoryBudgetByLevel((int)CategoryClass.FirstClassMenu);//大类别预算
                     foreach (BudgetItemsModel cm in ItemData)//小类别预算
                     {
                         if (ItemData[_ListBox.SelectedIndex].Id == cm.Id)
@@ -256,7 +257,7 @@ namespace MiniJi.ViewModels
                     model = _budgetDal.GetCategoryBudgetTotal();
 
                     ObservableCollection<BudgetItemsModel> ModelFir = new ObservableCollection<BudgetItemsModel>();
-                    ModelFir = _budgetDal.GetCategoryBudgetByLevel(1);//大类别预算
+                    ModelFir = _budgetDal.GetCategoryBudgetByLevel((int)CategoryClass.FirstClassMenu);//大类别预算
                     foreach (BudgetItemsModel cm in ItemData)//小类别预算
                     {
                         decSencBudgetTotal += Convert.ToDecimal(cm.BudgetNum);

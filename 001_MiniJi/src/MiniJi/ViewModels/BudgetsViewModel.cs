@@ -16,6 +16,7 @@ using System.Windows;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using MiniJi.Models.BudgetModel;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.ViewModels
 {
@@ -208,7 +209,7 @@ namespace MiniJi.ViewModels
             switch (TypeName)
             {
                 case "CCategoryBudgetByLevel":
-                    _budgetDal.AsynGetCategoryBudgetByLevel(1);
+                    _budgetDal.AsynGetCategoryBudgetByLevel((int)CategoryClass.FirstClassMenu);
                     break;
                 case "CCategoryBudgetTotal":
                     _budgetDal.AsynGetCategoryBudgetTotal();

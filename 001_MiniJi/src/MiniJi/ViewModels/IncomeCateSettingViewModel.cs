@@ -292,9 +292,9 @@ namespace MiniJi.ViewModels
 
         void AddIncomeCateData()
         {
-            if (CheckInput() && Classification == 1)
+            if (CheckInput() && Classification == (int)CategoryClass.FirstClassMenu)
             {
-                CategoryModel = new CategorySettingModel() { CateName = CateName, Desc = Desc, BudgetAmount = BudgetAmount, ParentCategoryID = 0, Classification = 1, Type = intIncome, ImageUrl = "/Resources/Icons/money_icon.jpg" };
+                CategoryModel = new CategorySettingModel() { CateName = CateName, Desc = Desc, BudgetAmount = BudgetAmount, ParentCategoryID = 0, Classification = (int)CategoryClass.FirstClassMenu, Type = intIncome, ImageUrl = "/Resources/Icons/money_icon.jpg" };
                 _DAL.AsynInsertCategory(CategoryModel);
             }
         }
@@ -382,9 +382,9 @@ namespace MiniJi.ViewModels
 
         void AddExpendCateData()
         {
-            if (CheckInput() && Classification == 1)
+            if (CheckInput() && Classification == (int)CategoryClass.FirstClassMenu)
             {
-                CategoryModel = new CategorySettingModel() { CateName = CateName, Desc = Desc, BudgetAmount = BudgetAmount, ParentCategoryID = 0, Classification = 1, IsDefault = false, Type = intExpend, ImageUrl = "/Resources/Icons/money_icon.jpg" };
+                CategoryModel = new CategorySettingModel() { CateName = CateName, Desc = Desc, BudgetAmount = BudgetAmount, ParentCategoryID = 0, Classification = (int)CategoryClass.FirstClassMenu, IsDefault = false, Type = intExpend, ImageUrl = "/Resources/Icons/money_icon.jpg" };
                 _DAL.AsynInsertCategory(CategoryModel);
             }
         }

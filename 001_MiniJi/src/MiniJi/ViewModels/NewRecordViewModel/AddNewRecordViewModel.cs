@@ -23,7 +23,7 @@ namespace MiniJi.ViewModels.NewRecordViewModel
         bool CanSave = false;
         public int CategoryTransID = 0;
 
-        private int _flag = 1;
+        private int _flag = (int)OperateKind.Income;
         private string _amount = "0.00";
         private int _incomeCategoryID = 0;
         private int _expendCategoryID = 0;
@@ -137,10 +137,10 @@ namespace MiniJi.ViewModels.NewRecordViewModel
             {
                 switch (Flag)
                 {
-                    case 1:
+                    case (int)OperateKind.Income:
                         RestoreIncomeData();
                         break;
-                    case 2:
+                    case (int)OperateKind.Expend:
                         RestoreExpendData();
                         break;
                     case 3:
@@ -243,7 +243,7 @@ namespace MiniJi.ViewModels.NewRecordViewModel
                     MessageBox.Show(I18N.Newrecord_Tips_ChooseAccount);
                     return false;
                 }
-                else if ((Flag == 1 ? IncomeCategoryID : ExpendCategoryID) == 0)
+                else if ((Flag == (int)OperateKind.Income ? IncomeCategoryID : ExpendCategoryID) == 0)
                 {
                     MessageBox.Show(I18N.Newrecord_Tips_ChooseCategory);
                     return false;

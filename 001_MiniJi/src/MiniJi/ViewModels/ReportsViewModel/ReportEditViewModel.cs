@@ -11,6 +11,7 @@ using MiniJi.Models;
 using MiniJi.Common.AsynDataObservable;
 using MiniJi.Models.ReportModel;
 using System.Windows;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.ViewModels.ReportsViewModel
 {
@@ -113,7 +114,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
             {
                 this.Accounts.Add(item);
             }
-            if (Detail.Type == 1)//收入
+            if (Detail.Type == (int)EnumKindOfCategory.Income)//收入
             {
                 TitleText = "编辑收入";
                 IncomeRadioCheckStatus = true;
@@ -123,7 +124,7 @@ namespace MiniJi.ViewModels.ReportsViewModel
                 IncomeCategory = Detail.ParentCategoryName + "->" + Detail.CategoryName;
                 IncomeCategoryID = Detail.CategoryId;
             }
-            else if (Detail.Type == 2)//支出
+            else if (Detail.Type == (int)EnumKindOfCategory.Expend)//支出
             {
                 TitleText = "编辑支出";
 
@@ -214,12 +215,12 @@ namespace MiniJi.ViewModels.ReportsViewModel
             finance.Amount = Convert.ToDecimal(Amount);
             finance.CreateTime = CreateDateTime;
             finance.Desc = KeyWord == "编辑备注" ? Detail.Desc : KeyWord;
-            if (Detail.Type == 1)
+            if (Detail.Type == (int)EnumKindOfCategory.Income)
             {
                 finance.IncomeAccount = DetailBinding.ID;
                 finance.CategoryID = IncomeCategoryID;
             }
-            else if (Detail.Type == 2)
+            else if (Detail.Type == (int)EnumKindOfCategory.Expend)
             {
                 finance.ExpenditureAccount = DetailBinding.ID;
                 finance.CategoryID = ExpenseCategoryID;
@@ -228,13 +229,13 @@ namespace MiniJi.ViewModels.ReportsViewModel
             AddNewRecordMethod.ModifyFinancialAccounting(finance);      //编辑财务账目
 
             AccountModel account = new AccountModel();
-            if (Detail.Type == 1)
+            if (Detail.Type == (int)EnumKindOfCategory.Income)
             {
                 account.Id = DetailBinding.ID;
                 account.AccountBalance = Convert.ToDecimal(Amount);
                 AddNewRecordMethod.SetAccountBalance(account);
             }
-            else if (Detail.Type == 2)
+            else if (Detail.Type == (int)EnumKindOfCategory.Expend)
             {
                 account.Id = DetailBinding.ID;
                 account.AccountBalance = (0 - Convert.ToDecimal(Amount));

@@ -11,6 +11,7 @@ using MiniJi.DAL;
 using MiniJi.DataBase;
 using MiniJi.Common.AsynDataObservable;
 using MiniJi.Resources.Localization;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.ViewModels.TurnoverFloder
 {
@@ -84,7 +85,7 @@ namespace MiniJi.ViewModels.TurnoverFloder
 
 
 
-            if (1 == Detail.Type)
+            if ((int)EnumKindOfCategory.Income == Detail.Type)
             {
                 TitleText = I18N.Turnover_EditIncome;
                 IncomeRadioCheckStatus = true;
@@ -95,7 +96,7 @@ namespace MiniJi.ViewModels.TurnoverFloder
                 IncomeCategory = list.Where(n => n.Key == Detail.ParentID).First().Value + "->" + Detail.DetailsDescription;
                 IncomeCategoryID = Detail.TypeId;   
             }
-            else if (2 == Detail.Type)
+            else if ((int)EnumKindOfCategory.Expend == Detail.Type)
             {
                 TitleText = I18N.Turnover_EditExpense;
                 IncomeRadioCheckStatus = false;
@@ -229,12 +230,12 @@ namespace MiniJi.ViewModels.TurnoverFloder
             financeModel.Amount = Convert.ToDecimal(Amount);
             financeModel.CreateTime = CreateDateTime;
             financeModel.Desc = KeyWord;
-            if (1 == Detail.Type)
+            if ((int)EnumKindOfCategory.Income == Detail.Type)
             {
                 financeModel.IncomeAccount = DetailBinding.Key;
                 financeModel.CategoryID = IncomeCategoryID;
             }
-            else if (2 == Detail.Type)
+            else if ((int)EnumKindOfCategory.Expend == Detail.Type)
             {
                 financeModel.ExpenditureAccount = DetailBinding.Key;
                 financeModel.CategoryID = ExpenseCategoryID;
@@ -249,13 +250,13 @@ namespace MiniJi.ViewModels.TurnoverFloder
             AddNewRecordMethod.ModifyFinancialAccounting(financeModel);
 
             AccountModel accountModel = new AccountModel();
-            if (1 == Detail.Type)
+            if ((int)EnumKindOfCategory.Income == Detail.Type)
             {
                 accountModel.Id = DetailBinding.Key;
                 accountModel.AccountBalance = Convert.ToDecimal(Amount);
                 AddNewRecordMethod.SetAccountBalance(accountModel);
             }
-            else if (2 == Detail.Type)
+            else if ((int)EnumKindOfCategory.Expend == Detail.Type)
             {
                 accountModel.Id = DetailBinding.Key;
                 accountModel.AccountBalance = -Convert.ToDecimal(Amount);

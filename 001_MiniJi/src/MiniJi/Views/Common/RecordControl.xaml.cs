@@ -15,6 +15,7 @@ using MiniJi.Models;
 using GalaSoft.MvvmLight.Messaging;
 using MiniJi.Resources.Localization;
 using Microsoft.Phone.Shell;
+using MiniJi.Models.SettingModel;
 
 namespace MiniJi.Views.Common
 {
@@ -194,7 +195,7 @@ namespace MiniJi.Views.Common
                 "operateKind",
                 typeof(int),
                 typeof(RecordControl),
-                new PropertyMetadata(1)
+                new PropertyMetadata((int)OperateKind.Income)
             );
 
         /// <summary>
@@ -530,7 +531,7 @@ namespace MiniJi.Views.Common
             {
                 if (value)
                 {
-                    operateKind = 1;
+                    operateKind = (int)OperateKind.Income;
                 }
                 SetValue(IncomeRadioCheckStatusProperty, value);
             }
@@ -546,7 +547,7 @@ namespace MiniJi.Views.Common
             {
                 if (value)
                 {
-                    operateKind = 2;
+                    operateKind = (int)OperateKind.Expend;
                 }
                 SetValue(ExpendRadioCheckStatusProperty, value);
             }
@@ -657,11 +658,11 @@ namespace MiniJi.Views.Common
                     int SelectedCategoryId = (int)PhoneApplicationService.Current.State[SelectedCategoryIdKey];
                     switch (operateKind)
                     {
-                        case 1:
+                        case (int)OperateKind.Income:
                             this.IncomeCategoryName = SelectedCategoryName;
                             this.IncomeSecCategoryID = SelectedCategoryId;
                             break;
-                        case 2:
+                        case (int)OperateKind.Expend:
                             this.ExpendCategoryName = SelectedCategoryName;
                             this.ExpendSecCategoryID = SelectedCategoryId;
                             break;
@@ -704,7 +705,7 @@ namespace MiniJi.Views.Common
             //收入单选栏
             if (null != IncomeRadioElement && true == IncomeRadioElement.IsChecked)
             {
-                operateKind = 1;
+                operateKind = (int)OperateKind.Income;
                 if (this.OperateBarVisibility == Visibility.Visible)
                 {
                     IncomeCategoryName = IncomeCategoryNameBackup;
@@ -714,7 +715,7 @@ namespace MiniJi.Views.Common
             //支出单选栏
             if (null != ExpansesRadioElement && true == ExpansesRadioElement.IsChecked)
             {
-                operateKind = 2;
+                operateKind = (int)OperateKind.Expend;
                 if (this.OperateBarVisibility == Visibility.Visible)
                 {
                     ExpendCategoryName = ExpendCategoryNameBackup;
@@ -864,11 +865,11 @@ namespace MiniJi.Views.Common
                         {
                             switch (cateogry.Type)
                             {
-                                case 1:
+                                case (int)EnumKindOfCategory.Income:
                                     IncomeCategoryNameBackup = IncomeCategoryName = cateogry.Value + "->" + seccateogry.Value;
                                     IncomeCategoryIdBackup = IncomeSecCategoryID = seccateogry.Key;
                                     break;
-                                case 2:
+                                case (int)EnumKindOfCategory.Expend:
                                     ExpendCategoryNameBackup = ExpendCategoryName = cateogry.Value + "->" + seccateogry.Value;
                                     ExpendCategoryIdBackup = ExpendSecCategoryID = seccateogry.Key;
                                     break;
@@ -884,10 +885,10 @@ namespace MiniJi.Views.Common
 
                     switch (cateogry.Type)
                     {
-                        case 1:
+                        case (int)EnumKindOfCategory.Income:
                             IncomeCategories.Add(TempCategory);
                             break;
-                        case 2:
+                        case (int)EnumKindOfCategory.Expend:
                             ExpendCategories.Add(TempCategory);
                             break;
                     }

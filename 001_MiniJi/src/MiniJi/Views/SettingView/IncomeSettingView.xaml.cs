@@ -127,7 +127,7 @@ namespace MiniJi.Views
             }
 
             ViewModelLocator.Instance.IncomeCateSettingVM.BooAddOrEdit = true;
-            ViewModelLocator.Instance.IncomeCateSettingVM.Classification = 1;
+            ViewModelLocator.Instance.IncomeCateSettingVM.Classification = (int)Models.SettingModel.CategoryClass.FirstClassMenu;
         }
 
         private void menuDefault_Click(object sender, RoutedEventArgs e)

@@ -33,11 +33,11 @@ namespace MiniJi.Views
         {
             (this.ApplicationBar.Buttons[0] as ApplicationBarIconButton).Text=I18N.btnAdd;
 
-            if (ViewModelLocator.Instance.IncomeCateSettingVM.Type == 1)
+            if (ViewModelLocator.Instance.IncomeCateSettingVM.Type == (int)EnumKindOfCategory.Income)
             {
                 ApplicationTitle.Text =I18N.CategorySetting_IncomeTitle ;
             }
-            else if (ViewModelLocator.Instance.IncomeCateSettingVM.Type == 2)
+            else if (ViewModelLocator.Instance.IncomeCateSettingVM.Type == (int)EnumKindOfCategory.Expend)
             {
                 ApplicationTitle.Text = I18N.CategorySetting_ExpendTitle;
             }
