@@ -13,7 +13,7 @@ using Xunit;
 namespace MiniJi.Tests
 {
     /// <summary>
-    /// Does the phone's part of the start, as PROJECT.md says: a new App on a fresh isolated-storage folder,
+    /// Does the phone's part of the start: a new App on a fresh isolated-storage folder,
     /// Launching, the frame navigating to the main page, and what MainPage's constructor registers.
     /// A test class takes it as IClassFixture, so each class starts on its own empty folder.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J9 budgets: BudgetsVM and BudgetVM through the input box.</summary>
+    /// <summary>Budgets: BudgetsVM and BudgetVM through the input box.</summary>
     public class BudgetTests : IClassFixture<AppHost>
     {
         private readonly CategoryModel _parent;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>The DAL base every job reads and writes through: one lock for reads and writes, errors not lost.</summary>
+    /// <summary>The DAL base every DAL reads and writes through: one lock for reads and writes, errors not lost.</summary>
     public class DataBaseOperaterTests : IObserver
     {
         private readonly List<string> _notified = new List<string>();

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J2 home page and J3 navigation.</summary>
+    /// <summary>The home page and the menu navigation.</summary>
     public class HomeTests : IClassFixture<AppHost>
     {
         public HomeTests(AppHost host)
@@ -85,7 +85,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J2: MainPageDAL's year figures, on a database of their own.</summary>
+    /// <summary>MainPageDAL's year figures, on a database of their own.</summary>
     public class HomeYearTests : IClassFixture<AppHost>, IObserver
     {
         private readonly Dictionary<string, object> _results = new Dictionary<string, object>();

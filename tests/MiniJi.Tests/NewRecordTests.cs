@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J4 new record: AddNewRecordVM over AddNewRecordDAL, as AddNewRecordView and its RecordControl drive it.</summary>
+    /// <summary>New record: AddNewRecordVM over AddNewRecordDAL, as AddNewRecordView and its RecordControl drive it.</summary>
     public class NewRecordTests : IClassFixture<AppHost>, IObserver
     {
         private List<KeyValueModel> _categoryTypes;

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J7: expenses in Exp[0], Exp[1] (of category A) and Exp[2] (of B), incomes in Inc[0], Inc[1] (of I) and Inc[2] (of J), accounts 1 and 2, March and April 2024.</summary>
+    /// <summary>Reports: expenses in Exp[0], Exp[1] (of category A) and Exp[2] (of B), incomes in Inc[0], Inc[1] (of I) and Inc[2] (of J), accounts 1 and 2, March and April 2024.</summary>
     public class ReportTests : IClassFixture<AppHost>
     {
         private static int _shown;
@@ -132,7 +132,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J8 report detail, on its own database since the edit changes amounts.</summary>
+    /// <summary>Report detail, on its own database since the edit changes amounts.</summary>
     public class ReportDetailTests : IClassFixture<AppHost>
     {
         public ReportDetailTests(AppHost host)

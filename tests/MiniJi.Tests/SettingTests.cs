@@ -48,7 +48,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J10 settings. The reset rebuilds the database: this class has its own.</summary>
+    /// <summary>The settings menu and reset. The reset rebuilds the database: this class has its own.</summary>
     public class SettingTests : IClassFixture<AppHost>
     {
         private static string Data()
@@ -85,7 +85,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J11 accounts.</summary>
+    /// <summary>Account settings.</summary>
     public class AccountSettingTests : IClassFixture<AppHost>, IObserver
     {
         private AccountSettingModel _byId;
@@ -153,7 +153,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J12 categories.</summary>
+    /// <summary>Category settings.</summary>
     public class CategorySettingTests : IClassFixture<AppHost>
     {
         private static List<CategoryModel> Categories()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J1 start and J13 strings.</summary>
+    /// <summary>The start (the database created and seeded at launch) and the I18N strings.</summary>
     public class StartTests : IClassFixture<AppHost>
     {
         private readonly AppHost _host;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace MiniJi.Tests
 {
-    /// <summary>J5 turnover list.</summary>
+    /// <summary>The turnover list.</summary>
     public class TurnoverListTests : IClassFixture<AppHost>
     {
         public TurnoverListTests(AppHost host)
@@ -87,7 +87,7 @@ namespace MiniJi.Tests
         }
     }
 
-    /// <summary>J6 turnover record.</summary>
+    /// <summary>A turnover record edited from its detail page.</summary>
     public class TurnoverRecordTests : IClassFixture<AppHost>
     {
         public TurnoverRecordTests(AppHost host)
