@@ -97,53 +97,49 @@ namespace MiniJi.DAL
 		private ObservableCollection<ReportingModel> GetReportFromDB(ReportingSettingModel setting, int type, Func<ReportingModel, ReportingModel> lineOf)
 		{
 			ObservableCollection<ReportingModel> all = new ObservableCollection<ReportingModel>();
-			try
+			using (DBContext context = new DBContext())
 			{
-				using (DBContext context = new DBContext())
-				{
-					Dictionary<int, CategoryModel> categories = context.CategoryModels.ToDictionary(c => c.Id);
-					Dictionary<int, string> accounts = context.AccountModels.ToDictionary(a => a.Id, a => a.Name);
-					var records = from f in context.FinanceAccountingModels.ToList()
-								  where categories.ContainsKey(f.CategoryID) && categories[f.CategoryID].Type == type
-								  let category = categories[f.CategoryID]
-								  let parent = categories.ContainsKey(category.ParentCategoryID) ? categories[category.ParentCategoryID] : category
-								  let accountId = type == (int)EnumKindOfCategory.Income ? f.IncomeAccount : f.ExpenditureAccount
-								  where f.CreateTime >= setting.BeginTime.Date && f.CreateTime < setting.EndTime.Date.AddDays(1)
-								  && setting.CategoryList.Contains(parent.Id)
-								  && setting.AccountList.Contains(accountId)
-								  && (string.IsNullOrEmpty(setting.Desc) || (f.Desc != null && f.Desc.Contains(setting.Desc)))
-								  orderby f.CreateTime descending
-								  select new ReportingModel()
-								  {
-									  FinancialAccountingID = f.Id,
-									  CategoryId = category.Id,
-									  CategoryName = category.Name,
-									  ParentCategoryID = parent.Id,
-									  ParentCategoryName = parent.Name,
-									  ImageUrl = parent.ImageUrl,
-									  Amount = f.Amount,
-									  CreateDate = f.CreateTime,
-									  Desc = f.Desc,
-									  AccountID = accountId,
-									  AccountName = accounts.ContainsKey(accountId) ? accounts[accountId] : null,
-									  Type = type
-								  };
+				Dictionary<int, CategoryModel> categories = context.CategoryModels.ToDictionary(c => c.Id);
+				Dictionary<int, string> accounts = context.AccountModels.ToDictionary(a => a.Id, a => a.Name);
+				var records = from f in context.FinanceAccountingModels.ToList()
+							  where categories.ContainsKey(f.CategoryID) && categories[f.CategoryID].Type == type
+							  let category = categories[f.CategoryID]
+							  let parent = categories.ContainsKey(category.ParentCategoryID) ? categories[category.ParentCategoryID] : category
+							  let accountId = type == (int)EnumKindOfCategory.Income ? f.IncomeAccount : f.ExpenditureAccount
+							  where f.CreateTime >= setting.BeginTime.Date && f.CreateTime < setting.EndTime.Date.AddDays(1)
+							  && setting.CategoryList.Contains(parent.Id)
+							  && setting.AccountList.Contains(accountId)
+							  && (string.IsNullOrEmpty(setting.Desc) || (f.Desc != null && f.Desc.Contains(setting.Desc)))
+							  orderby f.CreateTime descending
+							  select new ReportingModel()
+							  {
+								  FinancialAccountingID = f.Id,
+								  CategoryId = category.Id,
+								  CategoryName = category.Name,
+								  ParentCategoryID = parent.Id,
+								  ParentCategoryName = parent.Name,
+								  ImageUrl = parent.ImageUrl,
+								  Amount = f.Amount,
+								  CreateDate = f.CreateTime,
+								  Desc = f.Desc,
+								  AccountID = accountId,
+								  AccountName = accounts.ContainsKey(accountId) ? accounts[accountId] : null,
+								  Type = type
+							  };
 
-					List<ReportingModel> lines = new List<ReportingModel>();
-					foreach (var g in records.GroupBy(r => lineOf(r).CategoryId))
-					{
-						ReportingModel line = lineOf(g.First());
-						line.Type = type;
-						line.Amount = g.Sum(r => r.Amount);
-						line.Children = g.ToList();
-						lines.Add(line);
-					}
-					//条目按分组键排列（类别、账户按编号，月份按先后）：修改金额后条目位置不变，报表页按 ChosenIndex 重新取条目
-					all = new ObservableCollection<ReportingModel>(lines.OrderBy(l => l.CategoryId));
-					GetProgress(ref all);
+				List<ReportingModel> lines = new List<ReportingModel>();
+				foreach (var g in records.GroupBy(r => lineOf(r).CategoryId))
+				{
+					ReportingModel line = lineOf(g.First());
+					line.Type = type;
+					line.Amount = g.Sum(r => r.Amount);
+					line.Children = g.ToList();
+					lines.Add(line);
 				}
+				//条目按分组键排列（类别、账户按编号，月份按先后）：修改金额后条目位置不变，报表页按 ChosenIndex 重新取条目
+				all = new ObservableCollection<ReportingModel>(lines.OrderBy(l => l.CategoryId));
+				GetProgress(ref all);
 			}
-			catch (Exception) { throw; }
 			return all;
 		}
 		#endregion
