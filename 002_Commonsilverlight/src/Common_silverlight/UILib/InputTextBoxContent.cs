@@ -120,7 +120,7 @@ namespace MiniJi.Common
                     return;
                 }
 
-                if (_InputBox.Text == "0" && e.Key.ToString().CompareTo("D0") != 0 && e.Key.ToString().CompareTo("Unknown") != 0
+                if (_InputBox.Text == "0" && e.Key.ToString().CompareTo("D0") != 0
                     && e.Key >= Key.D0 && e.Key <= Key.D9)
                 {
                     _InputBox.Text = e.Key.ToString().Substring(1, 1);
@@ -150,7 +150,7 @@ namespace MiniJi.Common
                     return false;
                 }
             }
-            else if (cutstring.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0
+            else if (cutstring.CompareTo("0") == 0
                 && e.Key >= Key.D0 && e.Key <= Key.D9)   //整数
             {
                 string after = _InputBox.Text.Substring(1, _InputBox.Text.Length - 1);

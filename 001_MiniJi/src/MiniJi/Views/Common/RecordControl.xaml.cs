@@ -760,7 +760,7 @@ namespace MiniJi.Views.Common
                     AmountTextBox.SelectionStart = AmountTextBox.Text.Length;
                     e.Handled = true;
                 }
-                else if ("0" == AmountTextBox.Text && e.Key.ToString().CompareTo("D0") != 0 && e.Key.ToString().CompareTo("Unknown") != 0
+                else if ("0" == AmountTextBox.Text && e.Key.ToString().CompareTo("D0") != 0
                     && e.Key >= Key.D0 && e.Key <= Key.D9)
                 {
                     AmountTextBox.Text = e.Key.ToString().Substring(1, 1);
@@ -798,7 +798,7 @@ namespace MiniJi.Views.Common
                     return false;
                 }
             }
-            else if (leftValue.CompareTo("0") == 0 && e.Key.ToString().CompareTo("Unknown") != 0
+            else if (leftValue.CompareTo("0") == 0
                 && e.Key >= Key.D0 && e.Key <= Key.D9)//整数位数为0并且当前输入值为数字
             {
                 //取左侧的无效的"0"之后的值

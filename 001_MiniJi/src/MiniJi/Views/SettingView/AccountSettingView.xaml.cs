@@ -210,7 +210,7 @@ namespace MiniJi.Views
                 return;
             }
             //4
-            if ("0" == txt.Text && e.Key.ToString().CompareTo("D0") != 0 && e.Key.ToString().CompareTo("Unknown") != 0
+            if ("0" == txt.Text && e.Key.ToString().CompareTo("D0") != 0
                 && e.Key >= Key.D0 && e.Key <= Key.D9)
             {
                 txt.Text = e.Key.ToString().Substring(1, 1);
